@@ -128,7 +128,16 @@ namespace Team_Timer_Office
 		{
 			openFileDialog.InitialDirectory = "\\My Documents\\PTT" ;
 			openFileDialog.Filter = "PTT file (PTT.mdb)|PTT.mdb|All files (*.*)|*.*" ;
-			openFileDialog.ShowDialog() ; 
+			if (openFileDialog.ShowDialog() == DialogResult.OK)
+				textBox1.Text = openFileDialog.FileName;
+		}
+
+		/// <summary>
+		/// The path in the text box, typed or picked with Browse.
+		/// </summary>
+		public string FileName
+		{
+			get { return textBox1.Text; }
 		}
 	}
 }

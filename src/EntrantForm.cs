@@ -41,6 +41,7 @@ namespace Team_Timer_Office
 		private void Construct(EntrantSet Set, ArrayList keys)
 		{
 			entrantset = Set;
+			entrantset.SelectAll();
 
 			classSet = new ClassSet(Set.Connection);
 			classSet.SelectAll();

@@ -24,7 +24,7 @@ namespace Team_Timer_Office
 		}
 
 		/** Select all rows with primary key */
-		public override DataRow[] Select(string[] key)
+		public override DataRow[] Select(params string[] key)
 		{
 			string filter = "Event = " + key[0];
 			if (key.Length > 1) 

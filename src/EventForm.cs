@@ -545,7 +545,7 @@ namespace Team_Timer_Office
 			}
 			if (comboBoxClass.Items.Count > 0)
 			{
-				comboBoxClass.SelectedIndex = 1;
+				comboBoxClass.SelectedIndex = comboBoxClass.Items.Count > 1 ? 1 : 0;
 			}
 			else
 			{

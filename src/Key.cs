@@ -18,7 +18,7 @@ namespace Team_Timer_Office
 		public ContextMenu menu = null; // context menu for entity form.
 
 		// Constructor copies arrays into an array list
-		public Key(Type form, object[] keys) 
+		public Key(Type form, params object[] keys) 
 		{
 			this.keys = new ArrayList();
 			if (keys != null)

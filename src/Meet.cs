@@ -33,7 +33,7 @@ namespace Team_Timer_Office
 		/// Builds a DataTable filter from the keys, such as 'Meet = 3 and Event = 7', and sorts by
 		/// Event; the keys are inserted as text, so they must be numeric.
 		/// </summary>
-		public override DataRow[] Select(string[] key)
+		public override DataRow[] Select(params string[] key)
 		{
 			string BinarySearchString;
 			BinarySearchString = "Meet = " + key[0];

@@ -52,6 +52,7 @@ namespace Team_Timer_Office
 		{
 			ID = null;
 			this.Set = Set;
+			Set.SelectAll();
 			eventSet = new EventSet(Set.Connection);
 			eventSet.SelectAll();
 			meetEventSet = new MeetEventSet(Set.Connection);

@@ -559,7 +559,7 @@ namespace Team_Timer_Office
 				MeetEventSet meetEvents = new MeetEventSet(PTTConnection);
 				meetEvents.SelectAll();
 
-				DataRow[] rows = meetEvents.Select(r["ID"].ToString());
+				DataRow[] rows = meetEvents.Select(new string[] {r["ID"].ToString()});
 
 				foreach (DataRow row in rows)
 				{
@@ -819,8 +819,7 @@ namespace Team_Timer_Office
 
 		private void adapter_RowUpdated(object sender, System.Data.OleDb.OleDbRowUpdatedEventArgs e)
 		{
-			LoadTables(PTTConnection);
-			LoadView(meetSet.DataSet);
+			BeginInvoke(new MethodInvoker(ReloadAll));
 		}
 
 		private void menuItemItemDelete_Click(object sender, System.EventArgs e)
@@ -1095,6 +1094,7 @@ namespace Team_Timer_Office
 						{
 
 							MeetEventSet meetEvent = new MeetEventSet(PTTConnection);
+							meetEvent.SelectAll();
 							DataRow[] rowsSelect = meetEvent.Select(tgtKey.keys[0].ToString(), scrKey.keys[0].ToString());
 
 							if (rowsSelect.Length == 0)
@@ -1115,6 +1115,7 @@ namespace Team_Timer_Office
 						if (evnt.Length > 0 && entry.Length > 0)
 						{
 							EventEntrantSet eventEntrant = new EventEntrantSet(PTTConnection);
+							eventEntrant.SelectAll();
 							DataRow[] rowsSelect = eventEntrant.Select(tgtKey.keys[0].ToString(), scrKey.keys[0].ToString());
 
 							if (rowsSelect.Length == 0)

@@ -141,7 +141,7 @@ namespace Team_Timer_Office
 			}
 			return null;
 		}
-		public virtual DataRow[] Select(string[] key)
+		public virtual DataRow[] Select(params string[] key)
 		{
 			return null;
 		}

@@ -1,0 +1,250 @@
+/*
+ * Jobs 4 to 15: a season file opened in its SeasonView, and every change made from its tree, its
+ * menus and its forms, checked in the file.
+ */
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Windows.Forms;
+using NUnit.Framework;
+
+namespace Team_Timer_Office.Tests
+{
+	[TestFixture]
+	public class SeasonTests
+	{
+		public const string Sample =
+			"INSERT INTO PTT_MEET (Name,Location,MeetDate) VALUES ('Spring','Pool','3/1/2026');" +
+			"INSERT INTO PTT_EVENT (Meet,Name,Length,Laps,SubSecond,Lockout,Class,Font,FontSize,FontWeight,FontItalic,FontUnderline)" +
+			" VALUES (0,'Freestyle',400,2,1,2000,'MIXED','Tahoma',8,400,0,0);" +
+			"INSERT INTO PTT_ENTRY (FirstName,LastName,Grade,Class,EntryId,UseId) VALUES ('Ann','Lee','9','MIXED','',0);" +
+			"INSERT INTO PTT_GRADE (Grade) VALUES ('9');" +
+			"INSERT INTO PTT_MEET_EVENT (Meet,Event) VALUES (1,1);" +
+			"INSERT INTO PTT_EVENT_ENTRIES_RANK (Event,Entry,Rank) VALUES (1,1,0);";
+
+		private string file;
+		private SeasonView view;
+
+		[SetUp]
+		public void OpenSample()
+		{
+			file = Helper.Season(Sample);
+			view = Open(file);
+		}
+
+		[TearDown]
+		public void CloseSample()
+		{
+			foreach (Form child in Helper.Main.MdiChildren)
+			{
+				if (!(child is AssistantForm))
+					child.Close();
+			}
+			Application.DoEvents();
+		}
+
+		public static SeasonView Open(string file)
+		{
+			Helper.Call(Helper.Main, "OpenSeason", file);
+			Application.DoEvents();
+			foreach (Form child in Helper.Main.MdiChildren)
+			{
+				if (child is SeasonView && ((SeasonView)child).File == file)
+					return (SeasonView)child;
+			}
+			return null;
+		}
+
+		private TreeView Tree
+		{
+			get { return (TreeView)Helper.Field(view, "SeasonTree"); }
+		}
+
+		/// <summary>
+		/// The tree's nodes, one line each, indented two spaces a level below the season.
+		/// </summary>
+		private string Outline()
+		{
+			List<string> lines = new List<string>();
+			Outline(Tree.Nodes[0].Nodes, "", lines);
+			return string.Join("\n", lines.ToArray());
+		}
+
+		private void Outline(TreeNodeCollection nodes, string indent, List<string> lines)
+		{
+			foreach (TreeNode node in nodes)
+			{
+				lines.Add(indent + node.Text);
+				Outline(node.Nodes, indent + "  ", lines);
+			}
+		}
+
+		private TreeNode Node(params string[] path)
+		{
+			TreeNodeCollection nodes = Tree.Nodes[0].Nodes;
+			TreeNode node = null;
+			foreach (string text in path)
+			{
+				node = null;
+				foreach (TreeNode n in nodes)
+				{
+					if (n.Text == text)
+						node = n;
+				}
+				nodes = node.Nodes;
+			}
+			return node;
+		}
+
+		/// <summary>
+		/// Selects the node and runs the handler of its menu item, as a right click does.
+		/// </summary>
+		private void Menu(string handler, params string[] path)
+		{
+			Tree.SelectedNode = Node(path);
+			Helper.Click(view, handler);
+		}
+
+		[Test]
+		public void OpenSeasonShowsTheTree()
+		{
+			Assert.AreEqual(
+				"Meets\n  Spring\n    Freestyle 400\n      Ann Lee\n" +
+				"Events\n  Freestyle 400\n    Ann Lee\n" +
+				"Entrants\n  Ann Lee\n    MIXED Class\n    Grade 9\n    Freestyle 400\n" +
+				"Class\n  MIXED\n" +
+				"Grade\n  9", Outline());
+		}
+
+		[Test]
+		public void OpenMissingSeasonShowsTheMessage()
+		{
+			string missing = Path.Combine(Helper.Folder, "missing.ptt");
+			List<string> messages = Helper.Dialogs(delegate { Open(missing); });
+			Assert.AreEqual(1, messages.Count);
+			StringAssert.Contains("missing.ptt", messages[0]);
+			Assert.IsFalse(File.Exists(missing));
+		}
+	
+		private Form Child(Type type)
+		{
+			foreach (Form child in Helper.Main.MdiChildren)
+			{
+				if (child.GetType() == type)
+					return child;
+			}
+			return null;
+		}
+
+		private static void Type(Form form, string field, string text)
+		{
+			((Control)Helper.Field(form, field)).Text = text;
+		}
+
+		[Test]
+		public void NewMeetFromTheMeetsHeading()
+		{
+			Menu("menuItemNew_Click", "Meets");
+			Form form = Child(typeof(MeetForm));
+			Type(form, "textBoxName", "Summer");
+			Type(form, "textBoxLocation", "Lake");
+			List<string> messages = Helper.Dialogs(delegate { Helper.Click(form, "buttonApply_Click"); });
+			CollectionAssert.IsEmpty(messages);
+			CollectionAssert.AreEqual(new string[] {"1|Spring|Pool", "2|Summer|Lake"}, Helper.Rows(file, "select ID,Name,Location from PTT_MEET"));
+			Assert.IsNotNull(Node("Meets", "Summer"));
+		}
+
+		[Test]
+		public void NewMeetFromFileNew()
+		{
+			Helper.Click(view, "menuItemMeetCreate_Click");
+			Form form = Child(typeof(MeetForm));
+			Type(form, "textBoxName", "Summer");
+			List<string> messages = Helper.Dialogs(delegate { Helper.Click(form, "buttonApply_Click"); });
+			CollectionAssert.IsEmpty(messages);
+			CollectionAssert.AreEqual(new string[] {"Spring", "Summer"}, Helper.Rows(file, "select Name from PTT_MEET"));
+		}
+	
+		[Test]
+		public void EditMeetByDoubleClick()
+		{
+			Tree.SelectedNode = Node("Meets", "Spring");
+			Helper.Click(view, "SeasonTree_DoubleClick");
+			Form form = Child(typeof(MeetForm));
+			Assert.AreEqual("Spring", ((Control)Helper.Field(form, "textBoxName")).Text);
+			Type(form, "textBoxLocation", "Lake");
+			Helper.Click(form, "buttonApply_Click");
+			CollectionAssert.AreEqual(new string[] {"1|Spring|Lake"}, Helper.Rows(file, "select ID,Name,Location from PTT_MEET"));
+		}
+
+		[Test]
+		public void NewClassFromTheClassHeading()
+		{
+			Menu("menuItemNew_Click", "Class");
+			Form form = Child(typeof(ClassGradeForm));
+			Type(form, "comboBoxType", "JUNIOR");
+			Helper.Click(form, "buttonOK_Click");
+			CollectionAssert.AreEqual(new string[] {"MIXED", "JUNIOR"}, Helper.Rows(file, "select Class from PTT_CLASS"));
+		}
+
+		[Test]
+		public void DeleteEventTakesItsLinks()
+		{
+			Menu("menuItemItemDelete_Click", "Events", "Freestyle 400");
+			CollectionAssert.IsEmpty(Helper.Rows(file, "select * from PTT_EVENT"));
+			CollectionAssert.IsEmpty(Helper.Rows(file, "select * from PTT_MEET_EVENT"));
+			CollectionAssert.IsEmpty(Helper.Rows(file, "select * from PTT_EVENT_ENTRIES_RANK"));
+			Assert.AreEqual("Meets\n  Spring\nEvents\nEntrants\n  Ann Lee\n    MIXED Class\n    Grade 9\nClass\n  MIXED\nGrade\n  9", Outline());
+		}
+
+		[Test]
+		public void DeleteAllEntrants()
+		{
+			Menu("menuItemDeleteAllMeets_Click", "Entrants");
+			CollectionAssert.IsEmpty(Helper.Rows(file, "select * from PTT_ENTRY"));
+		}
+
+		[Test]
+		public void ViewTableEditsAddsAndDeletesRows()
+		{
+			Menu("menuItemViewTable_Click", "Meets");
+			TableViewForm form = (TableViewForm)Child(typeof(TableViewForm));
+			DataTable table = ((TeamTimerSet)Helper.Field(form, "Set")).Table;
+			table.Rows[0]["Location"] = "Lake";
+			table.Rows.Add(table.NewRow());
+			Helper.Click(form, "buttonUpdate_Click");
+			CollectionAssert.AreEqual(new string[] {"Spring|Lake", "(Unknown)|(Unknown)"}, Helper.Rows(file, "select Name,Location from PTT_MEET"));
+			Assert.IsNotNull(Node("Meets", "(Unknown)"));
+			table.Rows[1].Delete();
+			Helper.Click(form, "buttonUpdate_Click");
+			CollectionAssert.AreEqual(new string[] {"Spring|Lake"}, Helper.Rows(file, "select Name,Location from PTT_MEET"));
+		}
+
+		/// <summary>
+		/// Drops the node on the target as the mouse does, at the target's place on the screen.
+		/// </summary>
+		private void Drag(TreeNode source, TreeNode target)
+		{
+			target.EnsureVisible();
+			System.Drawing.Point point = Tree.PointToScreen(new System.Drawing.Point(target.Bounds.X + 2, target.Bounds.Y + 2));
+			DragEventArgs e = new DragEventArgs(new DataObject("System.Windows.Forms.TreeNode", source), 0, point.X, point.Y, DragDropEffects.Copy, DragDropEffects.Copy);
+			Helper.Call(view, "SeasonTree_DragDrop", Tree, e);
+			Application.DoEvents();
+		}
+
+		[Test]
+		public void DragEventOntoMeetAndEntrantOntoEvent()
+		{
+			Helper.Execute(file, "INSERT INTO PTT_EVENT (Meet,Name,Length,Laps,SubSecond,Lockout,Class,Font,FontSize,FontWeight,FontItalic,FontUnderline)" +
+				" VALUES (0,'Backstroke',100,1,1,2000,'MIXED','Tahoma',8,400,0,0);" +
+				"INSERT INTO PTT_ENTRY (FirstName,LastName,Grade,Class,EntryId,UseId) VALUES ('Bob','Ray','9','MIXED','',0);");
+			view.ReloadAll();
+			Drag(Node("Events", "Backstroke 100"), Node("Meets", "Spring"));
+			Drag(Node("Entrants", "Bob Ray"), Node("Events", "Backstroke 100"));
+			CollectionAssert.AreEqual(new string[] {"1|1", "1|2"}, Helper.Rows(file, "select Meet,Event from PTT_MEET_EVENT order by Event"));
+			CollectionAssert.AreEqual(new string[] {"1|1", "2|2"}, Helper.Rows(file, "select Event,Entry from PTT_EVENT_ENTRIES_RANK order by Event"));
+		}
+	}
+}
