@@ -89,7 +89,12 @@ namespace Team_Timer_Office.Tests
 
 		public static object Field(object target, string name)
 		{
-			return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
+			for (Type type = target.GetType(); ; type = type.BaseType)
+			{
+				FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+				if (field != null)
+					return field.GetValue(target);
+			}
 		}
 
 		public static object Call(object target, string name, params object[] args)
@@ -155,6 +160,18 @@ namespace Team_Timer_Office.Tests
 				timer.Dispose();
 			}
 			return messages;
+		}
+
+		/// <summary>
+		/// An answer to a file dialog that types the file's name and presses its Open button.
+		/// </summary>
+		public static Action<Form> Pick(object dialog, string file)
+		{
+			return delegate
+			{
+				((Control)Field(dialog, "fileNameComboBox")).Text = file;
+				((Button)Field(dialog, "openSaveButton")).PerformClick();
+			};
 		}
 
 		public static List<string> Dialogs(Action action)

@@ -246,5 +246,180 @@ namespace Team_Timer_Office.Tests
 			CollectionAssert.AreEqual(new string[] {"1|1", "1|2"}, Helper.Rows(file, "select Meet,Event from PTT_MEET_EVENT order by Event"));
 			CollectionAssert.AreEqual(new string[] {"1|1", "2|2"}, Helper.Rows(file, "select Event,Entry from PTT_EVENT_ENTRIES_RANK order by Event"));
 		}
+	
+		private const string Backstroke = "INSERT INTO PTT_EVENT (Meet,Name,Length,Laps,SubSecond,Lockout,Class,Font,FontSize,FontWeight,FontItalic,FontUnderline)" +
+			" VALUES (0,'Backstroke',100,1,1,2000,'MIXED','Tahoma',8,400,0,0);";
+
+		private static ListViewItem Item(Form form, string list, string text)
+		{
+			foreach (ListViewItem item in ((ListView)Helper.Field(form, list)).Items)
+			{
+				if (item.Text == text)
+					return item;
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// A device whose data file is a season file made with the given SQL; null unsets it.
+		/// </summary>
+		public static void Device(string sql)
+		{
+			string device = null;
+			if (sql != null)
+			{
+				device = Path.Combine(Helper.Folder, "device");
+				Directory.CreateDirectory(Path.Combine(device, "My Documents/PTT"));
+				File.Copy(Helper.Season(sql), Path.Combine(device, "My Documents/PTT/PTT.mdb"), true);
+			}
+			Environment.SetEnvironmentVariable("PTT_DEVICE", device);
+		}
+
+		[Test]
+		public void MeetFormMovesEventsBetweenItsLists()
+		{
+			Helper.Execute(file, Backstroke);
+			Tree.SelectedNode = Node("Meets", "Spring");
+			Helper.Click(view, "SeasonTree_DoubleClick");
+			Form form = Child(typeof(MeetForm));
+			Helper.Call(form, "AddEvent", Item(form, "listViewAllEvents", "Backstroke 100"));
+			Helper.Call(form, "RemoveEvent", Item(form, "listViewAddedEvents", "Freestyle 400"));
+			CollectionAssert.AreEqual(new string[] {"1|2"}, Helper.Rows(file, "select Meet,Event from PTT_MEET_EVENT"));
+			Assert.IsNotNull(Item(form, "listViewAllEvents", "Freestyle 400"));
+			Assert.IsNotNull(Item(form, "listViewAddedEvents", "Backstroke 100"));
+		}
+
+		[Test]
+		public void MeetFormImportsTheDevicesNewEvents()
+		{
+			Device(Backstroke.Replace("Backstroke',100", "Freestyle',400") + Backstroke);
+			Helper.Click(view, "menuItemMeetCreate_Click");
+			Form form = Child(typeof(MeetForm));
+			List<string> messages = Helper.Dialogs(delegate { Helper.Click(form, "buttonImport_Click"); });
+			Device(null);
+			CollectionAssert.IsEmpty(messages);
+			CollectionAssert.AreEqual(new string[] {"Freestyle|400", "Backstroke|100"}, Helper.Rows(file, "select Name,Length from PTT_EVENT"));
+			Assert.IsNotNull(Item(form, "listViewAllEvents", "Backstroke 100"));
+		}
+
+		[Test]
+		public void ImportWithoutDeviceSaysSo()
+		{
+			Device(null);
+			Helper.Click(view, "menuItemEventCreate_Click");
+			Form form = Child(typeof(EventForm));
+			List<string> messages = Helper.Dialogs(delegate { Helper.Click(form, "buttonImport_Click"); });
+			CollectionAssert.AreEqual(new string[] {"Import failed. Please check your Pocket PC is connected"}, messages);
+			Assert.AreEqual(1, Helper.Rows(file, "select * from PTT_ENTRY").Count);
+		}
+
+		[Test]
+		public void EventFormMovesEntrantsBetweenItsLists()
+		{
+			Helper.Execute(file, "INSERT INTO PTT_ENTRY (FirstName,LastName,Grade,Class,EntryId,UseId) VALUES ('Bob','Ray','9','MIXED','',0);");
+			Tree.SelectedNode = Node("Events", "Freestyle 400");
+			Helper.Click(view, "SeasonTree_DoubleClick");
+			Form form = Child(typeof(EventForm));
+			Helper.Call(form, "AddEntrant", Item(form, "listViewAllEntrants", "Bob Ray"));
+			Helper.Call(form, "RemoveEntrant", Item(form, "listViewAddedEntrants", "Ann Lee"));
+			CollectionAssert.AreEqual(new string[] {"1|2"}, Helper.Rows(file, "select Event,Entry from PTT_EVENT_ENTRIES_RANK"));
+		}
+
+		[Test]
+		public void EventFormImportsTheDevicesNewEntrants()
+		{
+			Device("INSERT INTO PTT_ENTRY (FirstName,LastName,Grade,Class,EntryId,UseId) VALUES ('Ann','Lee','9','MIXED','',0);" +
+				"INSERT INTO PTT_ENTRY (FirstName,LastName,Grade,Class,EntryId,UseId) VALUES ('Cy','Fox','8','BOYS','7',1);");
+			Helper.Click(view, "menuItemEventCreate_Click");
+			Form form = Child(typeof(EventForm));
+			List<string> messages = Helper.Dialogs(delegate { Helper.Click(form, "buttonImport_Click"); });
+			Device(null);
+			CollectionAssert.IsEmpty(messages);
+			CollectionAssert.AreEqual(new string[] {"Ann|Lee|9|MIXED", "Cy|Fox|8|BOYS"}, Helper.Rows(file, "select FirstName,LastName,Grade,Class from PTT_ENTRY"));
+		}
+
+		[Test]
+		public void EventFormImportsTeamManagerAthletes()
+		{
+			string athletes = Helper.Season("CREATE TABLE Athlete (First TEXT, Last TEXT, Sex TEXT, CURR_YR TEXT);" +
+				"INSERT INTO Athlete VALUES ('Ann','Lee','F','9');INSERT INTO Athlete VALUES ('Di','Hu','F','');");
+			Tree.SelectedNode = Node("Events", "Freestyle 400");
+			Helper.Click(view, "SeasonTree_DoubleClick");
+			Form form = Child(typeof(EventForm));
+			List<string> messages = Helper.Dialogs(delegate { Helper.Click(form, "buttonImportTM_Click"); }, Helper.Pick(Helper.Field(form, "openFileDialog"), athletes));
+			CollectionAssert.IsEmpty(messages);
+			CollectionAssert.AreEqual(new string[] {"Ann|Lee|9|MIXED", "Di|Hu|9|F"}, Helper.Rows(file, "select FirstName,LastName,Grade,Class from PTT_ENTRY"));
+		}
+
+		[Test]
+		public void NewEntrantAddsItsNewClassAndGrade()
+		{
+			Menu("menuItemNew_Click", "Entrants");
+			Form form = Child(typeof(EntrantForm));
+			Type(form, "textBoxFirstName", "Bob");
+			Type(form, "textBoxSecondName", "Ray");
+			Type(form, "comboBoxClass", "BOYS");
+			Type(form, "comboBoxGrade", "11");
+			List<string> messages = Helper.Dialogs(delegate { Helper.Click(form, "buttonApply_Click"); });
+			CollectionAssert.IsEmpty(messages);
+			CollectionAssert.AreEqual(new string[] {"Ann|Lee|9|MIXED", "Bob|Ray|11|BOYS"}, Helper.Rows(file, "select FirstName,LastName,Grade,Class from PTT_ENTRY"));
+			CollectionAssert.AreEqual(new string[] {"MIXED", "BOYS"}, Helper.Rows(file, "select Class from PTT_CLASS"));
+			CollectionAssert.AreEqual(new string[] {"9", "11"}, Helper.Rows(file, "select Grade from PTT_GRADE"));
+		}
+
+		[Test]
+		public void MoveUpGradeAddsTheNewGrade()
+		{
+			Menu("menuItemEntrantUpGrade_Click", "Entrants");
+			CollectionAssert.AreEqual(new string[] {"10"}, Helper.Rows(file, "select Grade from PTT_ENTRY"));
+			CollectionAssert.AreEqual(new string[] {"9", "10"}, Helper.Rows(file, "select Grade from PTT_GRADE"));
+		}
+
+		[Test]
+		public void DeleteGradeDeletesItsEntrants()
+		{
+			Helper.Execute(file, "INSERT INTO PTT_ENTRY (FirstName,LastName,Grade,Class,EntryId,UseId) VALUES ('Bob','Ray','10','MIXED','',0);" +
+				"INSERT INTO PTT_GRADE (Grade) VALUES ('10');");
+			view.ReloadAll();
+			List<string> grades = new List<string>();
+			Helper.Dialogs(delegate { Menu("menuItemDeleteByGrade_Click", "Entrants"); }, delegate(Form form)
+			{
+				ListBox list = (ListBox)Helper.Field(form, "listBoxGrade");
+				foreach (object grade in list.Items)
+					grades.Add(grade.ToString());
+				list.SelectedItem = "9";
+			});
+			CollectionAssert.AreEqual(new string[] {"9", "10"}, grades);
+			CollectionAssert.AreEqual(new string[] {"Bob"}, Helper.Rows(file, "select FirstName from PTT_ENTRY"));
+		}
+
+		[Test]
+		public void SaveAsShowsTheRegistrationNotice()
+		{
+			byte[] before = File.ReadAllBytes(file);
+			List<Type> shown = new List<Type>();
+			Helper.Dialogs(delegate { Helper.Click(view, "menuItemSaveAs_Click"); }, delegate(Form form) { shown.Add(form.GetType()); });
+			CollectionAssert.AreEqual(new Type[] {typeof(RegisterNotifyForm)}, shown);
+			CollectionAssert.AreEqual(before, File.ReadAllBytes(file));
+		}
+
+		[Test]
+		public void PdaExportCopiesTheSeasonToTheDevice()
+		{
+			Device("");
+			List<string> messages = Helper.Dialogs(delegate { Helper.Click(view, "menuItemExport_Click"); });
+			string copy = Path.Combine(Environment.GetEnvironmentVariable("PTT_DEVICE"), "My Documents/PTT/PTT.mdb");
+			Device(null);
+			CollectionAssert.AreEqual(new string[] {"The data file has been successfully exported"}, messages);
+			CollectionAssert.AreEqual(File.ReadAllBytes(file), File.ReadAllBytes(copy));
+		}
+
+		[Test]
+		public void PdaExportWithoutDeviceSaysSo()
+		{
+			Device(null);
+			List<string> messages = Helper.Dialogs(delegate { Helper.Click(view, "menuItemExport_Click"); });
+			CollectionAssert.AreEqual(new string[] {" File could not be copied. Check that your Pocket PC is connected"}, messages);
+		}
 	}
 }
