@@ -121,7 +121,8 @@ namespace Team_Timer_Office.Tests
 
 		/// <summary>
 		/// Runs the action, handing each modal dialog that it opens to answer, and returns the
-		/// text of every message box shown. A dialog that answer leaves open is closed with OK.
+		/// text of every message box shown. A dialog that answer leaves open is closed with OK a
+		/// moment later, once it has drawn itself.
 		/// </summary>
 		public static List<string> Dialogs(Action action, Action<Form> answer)
 		{
@@ -136,16 +137,20 @@ namespace Team_Timer_Office.Tests
 					open.Add(form);
 				foreach (Form form in open)
 				{
-					if (!form.Modal || seen.Contains(form))
+					if (!form.Modal)
 						continue;
+					if (seen.Contains(form))
+					{
+						if (form.Visible && form.DialogResult == DialogResult.None)
+							form.DialogResult = DialogResult.OK;
+						continue;
+					}
 					seen.Add(form);
 					FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
 					if (text != null)
 						messages.Add((string)text.GetValue(form));
 					else if (answer != null)
 						answer(form);
-					if (form.Visible && form.DialogResult == DialogResult.None)
-						form.DialogResult = DialogResult.OK;
 				}
 			};
 			timer.Start();
