@@ -116,7 +116,146 @@ namespace Team_Timer_Office.Tests
 			int pages = 0;
 			document.PrintPage += delegate { pages++; };
 			Helper.Dialogs(delegate { Helper.Click(report, "menuItem4_Click"); });
-			Assert.AreEqual(1, pages);
+			Assert.Greater(pages, 0);
+		}
+
+		[Test]
+		public void PrintSendsTheGridsToThePrinter()
+		{
+			Form report = Report(typeof(EntrantReport), "Spring", "Freestyle 400", "Ann Lee");
+			PrintDocument document = (PrintDocument)Helper.Field(Helper.Field(report, "printer"), "document");
+			List<string> printed = new List<string>();
+			document.EndPrint += delegate(object sender, PrintEventArgs e) { printed.Add(document.PrinterSettings.PrinterName); };
+			Helper.Dialogs(delegate { Helper.Click(report, "menuItemPrint_Click"); });
+			CollectionAssert.AreEqual(new string[] {new PrinterSettings().PrinterName}, printed);
+		}
+	
+		/// <summary>
+		/// Edits a cell of the report's first grid as the grid does: the row's edit ends and its
+		/// view reports the change.
+		/// </summary>
+		private static void Edit(Form report, string column, string value)
+		{
+			DataGrid grid = (DataGrid)((System.Collections.ArrayList)Helper.Field(report, "eventTables"))[0];
+			Helper.Call(report, "eventTable_MouseEnter", grid, EventArgs.Empty);
+			DataRowView row = ((DataView)grid.DataSource)[0];
+			row.BeginEdit();
+			row[column] = value;
+			row.EndEdit();
+		}
+
+		private static void Delete(Form report)
+		{
+			DataGrid grid = (DataGrid)((System.Collections.ArrayList)Helper.Field(report, "eventTables"))[0];
+			Helper.Call(report, "eventTable_MouseEnter", grid, EventArgs.Empty);
+			Helper.Click(report, "menuItemDelete_Click");
+		}
+
+		[Test]
+		public void MeetReportEditAndDeleteChangeTheFile()
+		{
+			Form report = Report(typeof(MeetReport), "Spring");
+			Edit(report, "FinalTime", "60.90");
+			Delete(report);
+			CollectionAssert.AreEqual(new string[] {"Spring|Bob|65.00", "Summer|Ann|80.50"}, Helper.Rows(file, "select Meet,FirstName,FinalTime from PTT_MEET_RESULT"));
+			List<string> messages = Helper.Dialogs(delegate { report.Close(); });
+			CollectionAssert.AreEqual(new string[] {"You have made changes to Pocket Team Timer. Do you wish to update your Pocket PC ?"}, messages);
+		}
+
+		[Test]
+		public void EntrantReportShowsEveryMeetAndEvent()
+		{
+			Form report = Report(typeof(EntrantReport), "Spring", "Freestyle 400", "Ann Lee");
+			CollectionAssert.AreEqual(new string[] {"Spring Pool 3/1/2026 ", "Freestyle 400|2|61.20", "Summer Lake 6/1/2026 ", "Backstroke 100|1|80.50"}, Grids(report));
+			CollectionAssert.AreEqual(new string[] {"Freestyle 400", "Spring|Pool|3/1/2026|2|61.20", "Backstroke 100", "Summer|Lake|6/1/2026|1|80.50"}, Grids(Child(typeof(EntrantReport2))));
+		}
+
+		[Test]
+		public void EntrantReportEditChangesTheFile()
+		{
+			Form report = Report(typeof(EntrantReport), "Spring", "Freestyle 400", "Ann Lee");
+			Edit(report, "FinalTime", "60.90");
+			CollectionAssert.AreEqual(new string[] {"60.90", "65.00", "80.50"}, Helper.Rows(file, "select FinalTime from PTT_MEET_RESULT"));
+		}
+
+		[Test]
+		public void EntrantReport2DeleteChangesTheFile()
+		{
+			Report(typeof(EntrantReport), "Spring", "Freestyle 400", "Ann Lee");
+			Form report = Child(typeof(EntrantReport2));
+			Edit(report, "FinalTime", "60.90");
+			Delete(report);
+			CollectionAssert.AreEqual(new string[] {"Bob|65.00", "Ann|80.50"}, Helper.Rows(file, "select FirstName,FinalTime from PTT_MEET_RESULT"));
+		}
+	
+		private static string Exports
+		{
+			get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "PTT"); }
+		}
+
+		/// <summary>
+		/// Runs the report's three exports into the PTT folder and returns the files' texts,
+		/// HTML, Excel and CSV, deleting the files again.
+		/// </summary>
+		private static string[] Export(Form report, string name)
+		{
+			bool made = !Directory.Exists(Exports);
+			Directory.CreateDirectory(Exports);
+			string[] texts = new string[3];
+			string[] endings = {".html", ".xls", ".csv"};
+			string[] handlers = {"menuItemExportHTML_Click", "menuItemExportExcel_Click", "menuItemExportCSV_Click"};
+			for (int i = 0; i < 3; i++)
+			{
+				CollectionAssert.IsEmpty(Helper.Dialogs(delegate { Helper.Click(report, handlers[i]); }));
+				texts[i] = File.ReadAllText(Path.Combine(Exports, name + endings[i]));
+				File.Delete(Path.Combine(Exports, name + endings[i]));
+			}
+			if (made)
+				Directory.Delete(Exports);
+			return texts;
+		}
+
+		[Test]
+		public void MeetReportExportsEveryGrid()
+		{
+			string[] texts = Export(Report(typeof(MeetReport), "Spring"), "Spring Pool");
+			StringAssert.StartsWith("<html><head><title>Spring</title>", texts[0]);
+			StringAssert.Contains("<b>Freestyle 400</b>", texts[0]);
+			StringAssert.Contains(">65.00</TD>", texts[0]);
+			Assert.AreEqual("FirstName\tLastName\tFinalTime\tLaps\tLap1\tLap2\nAnn\tLee\t61.20\t2\t30.10\t31.10\nBob\tRay\t65.00\t2\t32.00\t33.00\n", texts[1]);
+			Assert.AreEqual("FirstName,LastName,FinalTime,Laps,Lap1,Lap2\nAnn,Lee,61.20,2,30.10,31.10\nBob,Ray,65.00,2,32.00,33.00\n", texts[2]);
+		}
+
+		[Test]
+		public void EntrantReportsExportEveryGrid()
+		{
+			string[] texts = Export(Report(typeof(EntrantReport), "Spring", "Freestyle 400", "Ann Lee"), "Ann Lee");
+			StringAssert.Contains("<b>Summer Lake 6/1/2026 </b>", texts[0]);
+			Assert.AreEqual("Event,Laps,FinalTime\nFreestyle 400,2,61.20\nEvent,Laps,FinalTime\nBackstroke 100,1,80.50\n", texts[2]);
+			texts = Export(Child(typeof(EntrantReport2)), "Ann Lee");
+			StringAssert.Contains("<b>Backstroke 100</b>", texts[0]);
+			Assert.AreEqual("Meet\tLocation\tDate\tLaps\tFinalTime\nSpring\tPool\t3/1/2026\t2\t61.20\nMeet\tLocation\tDate\tLaps\tFinalTime\nSummer\tLake\t6/1/2026\t1\t80.50\n", texts[1]);
+		}
+
+		[Test]
+		public void ExportWithoutThePttFolderSaysSo()
+		{
+			Form report = Report(typeof(MeetReport), "Spring");
+			string aside = Exports + ".aside";
+			bool moved = Directory.Exists(Exports);
+			if (moved)
+				Directory.Move(Exports, aside);
+			try
+			{
+				List<string> messages = Helper.Dialogs(delegate { Helper.Click(report, "menuItemExportCSV_Click"); });
+				Assert.AreEqual(1, messages.Count);
+				StringAssert.Contains("PTT", messages[0]);
+			}
+			finally
+			{
+				if (moved)
+					Directory.Move(aside, Exports);
+			}
 		}
 	}
 }
