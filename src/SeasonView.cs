@@ -1159,6 +1159,7 @@ namespace Team_Timer_Office
 		private void SeasonView_Closing(object sender, System.ComponentModel.CancelEventArgs e)
 		{
 			AssistantForm.Assistant().LoadTree();
+			AssistantForm.Assistant().OnTaskSelected -= new AssistantForm.TaskSelected(Assistant_OnTaskSelected);
 
 			if (PTTConnection.State == ConnectionState.Open)
 				PTTConnection.Close();
