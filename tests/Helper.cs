@@ -120,8 +120,8 @@ namespace Team_Timer_Office.Tests
 		}
 
 		/// <summary>
-		/// Runs the action, handing each modal dialog that it opens to answer, and returns the
-		/// text of every message box shown. A dialog that answer leaves open is closed with OK a
+		/// Runs the action, handing each modal dialog that it opens to answer once the dialog
+		/// runs, and returns the text of every message box shown. A dialog that answer leaves open is closed with OK a
 		/// moment later, once it has drawn itself.
 		/// </summary>
 		public static List<string> Dialogs(Action action, Action<Form> answer)
@@ -150,7 +150,7 @@ namespace Team_Timer_Office.Tests
 					if (text != null)
 						messages.Add((string)text.GetValue(form));
 					else if (answer != null)
-						answer(form);
+						form.BeginInvoke(answer, form);
 				}
 			};
 			timer.Start();
@@ -172,6 +172,7 @@ namespace Team_Timer_Office.Tests
 		/// </summary>
 		public static Action<Form> Pick(object dialog, string file)
 		{
+			((FileDialog)dialog).InitialDirectory = Path.GetDirectoryName(file);
 			return delegate
 			{
 				((Control)Field(dialog, "fileNameComboBox")).Text = file;
