@@ -24,20 +24,21 @@ namespace Team_Timer_Office
 
 		public void ExportDetails(DataTable table, ExportFormat format, string fileName)
 		{
+			string separator = format == ExportFormat.CSV ? "," : "\t";
 			StreamWriter writer = File.AppendText(fileName);
 			string[] values = new string[table.Columns.Count];
 			for (int i = 0; i < values.Length; i++)
 			{
 				values[i] = Field(table.Columns[i].ColumnName, format);
 			}
-			writer.WriteLine(string.Join(format == ExportFormat.CSV ? "," : "\t", values));
+			writer.WriteLine(string.Join(separator, values));
 			foreach (DataRow row in table.Rows)
 			{
 				for (int i = 0; i < values.Length; i++)
 				{
 					values[i] = Field(row[i].ToString(), format);
 				}
-				writer.WriteLine(string.Join(format == ExportFormat.CSV ? "," : "\t", values));
+				writer.WriteLine(string.Join(separator, values));
 			}
 			writer.Close();
 		}

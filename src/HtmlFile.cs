@@ -30,6 +30,7 @@ namespace Team_Timer_Office
 		{
 			StreamWriter writer = new StreamWriter(path);
 			writer.WriteLine("<html><head><title>" + title + "</title></head><body>");
+			writer.WriteLine("<h1>" + title + "</h1>");
 			foreach (string table in tables)
 			{
 				writer.WriteLine(table);

@@ -154,6 +154,8 @@ namespace Team_Timer_Office.Tests
 			CollectionAssert.IsEmpty(messages);
 			CollectionAssert.AreEqual(new string[] {"1|Spring|Pool", "2|Summer|Lake"}, Helper.Rows(file, "select ID,Name,Location from PTT_MEET"));
 			Assert.IsNotNull(Node("Meets", "Summer"));
+			Helper.Call(form, "AddEvent", Item(form, "listViewAllEvents", "Freestyle 400"));
+			CollectionAssert.AreEqual(new string[] {"1|1", "2|1"}, Helper.Rows(file, "select Meet,Event from PTT_MEET_EVENT"));
 		}
 
 		[Test]
