@@ -42,6 +42,29 @@ namespace Team_Timer_Office.Tests
 		}
 
 		/// <summary>
+		/// Closes every window a test opened in the main window, answering any closing question.
+		/// </summary>
+		public static void CloseChildren()
+		{
+			foreach (Form child in Main.MdiChildren)
+			{
+				if (!(child is AssistantForm))
+					Dialogs(delegate { child.Close(); });
+			}
+			Application.DoEvents();
+		}
+
+		public static Form Child(Type type)
+		{
+			foreach (Form child in Main.MdiChildren)
+			{
+				if (child.GetType() == type)
+					return child;
+			}
+			return null;
+		}
+
+		/// <summary>
 		/// A new season file made from Season.sql, then the given SQL.
 		/// </summary>
 		public static string Season(string sql)

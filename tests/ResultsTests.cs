@@ -29,28 +29,13 @@ namespace Team_Timer_Office.Tests
 			file = Helper.Season(Results);
 			Helper.Call(Helper.Main, "OpenResults", file);
 			Application.DoEvents();
-			review = (SeasonReview)Child(typeof(SeasonReview));
+			review = (SeasonReview)Helper.Child(typeof(SeasonReview));
 		}
 
 		[TearDown]
-		public void CloseResults()
+		public void CloseChildren()
 		{
-			foreach (Form child in Helper.Main.MdiChildren)
-			{
-				if (!(child is AssistantForm))
-					Helper.Dialogs(delegate { child.Close(); });
-			}
-			Application.DoEvents();
-		}
-
-		private static Form Child(Type type)
-		{
-			foreach (Form child in Helper.Main.MdiChildren)
-			{
-				if (child.GetType() == type)
-					return child;
-			}
-			return null;
+			Helper.CloseChildren();
 		}
 
 		private TreeView Tree
@@ -71,7 +56,7 @@ namespace Team_Timer_Office.Tests
 			}
 			Tree.SelectedNode = node;
 			Helper.Click(review, "SeasonTree_DoubleClick");
-			return Child(type);
+			return Helper.Child(type);
 		}
 
 		/// <summary>
@@ -167,7 +152,7 @@ namespace Team_Timer_Office.Tests
 		{
 			Form report = Report(typeof(EntrantReport), "Spring", "Freestyle 400", "Ann Lee");
 			CollectionAssert.AreEqual(new string[] {"Spring Pool 3/1/2026 ", "Freestyle 400|2|61.20", "Summer Lake 6/1/2026 ", "Backstroke 100|1|80.50"}, Grids(report));
-			CollectionAssert.AreEqual(new string[] {"Freestyle 400", "Spring|Pool|3/1/2026|2|61.20", "Backstroke 100", "Summer|Lake|6/1/2026|1|80.50"}, Grids(Child(typeof(EntrantReport2))));
+			CollectionAssert.AreEqual(new string[] {"Freestyle 400", "Spring|Pool|3/1/2026|2|61.20", "Backstroke 100", "Summer|Lake|6/1/2026|1|80.50"}, Grids(Helper.Child(typeof(EntrantReport2))));
 		}
 
 		[Test]
@@ -182,7 +167,7 @@ namespace Team_Timer_Office.Tests
 		public void EntrantReport2DeleteChangesTheFile()
 		{
 			Report(typeof(EntrantReport), "Spring", "Freestyle 400", "Ann Lee");
-			Form report = Child(typeof(EntrantReport2));
+			Form report = Helper.Child(typeof(EntrantReport2));
 			Edit(report, "FinalTime", "60.90");
 			Delete(report);
 			CollectionAssert.AreEqual(new string[] {"Bob|65.00", "Ann|80.50"}, Helper.Rows(file, "select FirstName,FinalTime from PTT_MEET_RESULT"));
@@ -232,7 +217,7 @@ namespace Team_Timer_Office.Tests
 			string[] texts = Export(Report(typeof(EntrantReport), "Spring", "Freestyle 400", "Ann Lee"), "Ann Lee");
 			StringAssert.Contains("<b>Summer Lake 6/1/2026 </b>", texts[0]);
 			Assert.AreEqual("Event,Laps,FinalTime\nFreestyle 400,2,61.20\nEvent,Laps,FinalTime\nBackstroke 100,1,80.50\n", texts[2]);
-			texts = Export(Child(typeof(EntrantReport2)), "Ann Lee");
+			texts = Export(Helper.Child(typeof(EntrantReport2)), "Ann Lee");
 			StringAssert.Contains("<b>Backstroke 100</b>", texts[0]);
 			Assert.AreEqual("Meet\tLocation\tDate\tLaps\tFinalTime\nSpring\tPool\t3/1/2026\t2\t61.20\nMeet\tLocation\tDate\tLaps\tFinalTime\nSummer\tLake\t6/1/2026\t1\t80.50\n", texts[1]);
 		}

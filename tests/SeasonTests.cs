@@ -35,14 +35,9 @@ namespace Team_Timer_Office.Tests
 		}
 
 		[TearDown]
-		public void CloseSample()
+		public void CloseChildren()
 		{
-			foreach (Form child in Helper.Main.MdiChildren)
-			{
-				if (!(child is AssistantForm))
-					child.Close();
-			}
-			Application.DoEvents();
+			Helper.CloseChildren();
 		}
 
 		public static SeasonView Open(string file)
@@ -128,16 +123,6 @@ namespace Team_Timer_Office.Tests
 			Assert.IsFalse(File.Exists(missing));
 		}
 	
-		private Form Child(Type type)
-		{
-			foreach (Form child in Helper.Main.MdiChildren)
-			{
-				if (child.GetType() == type)
-					return child;
-			}
-			return null;
-		}
-
 		private static void Type(Form form, string field, string text)
 		{
 			((Control)Helper.Field(form, field)).Text = text;
@@ -147,7 +132,7 @@ namespace Team_Timer_Office.Tests
 		public void NewMeetFromTheMeetsHeading()
 		{
 			Menu("menuItemNew_Click", "Meets");
-			Form form = Child(typeof(MeetForm));
+			Form form = Helper.Child(typeof(MeetForm));
 			Type(form, "textBoxName", "Summer");
 			Type(form, "textBoxLocation", "Lake");
 			List<string> messages = Helper.Dialogs(delegate { Helper.Click(form, "buttonApply_Click"); });
@@ -162,7 +147,7 @@ namespace Team_Timer_Office.Tests
 		public void NewMeetFromFileNew()
 		{
 			Helper.Click(view, "menuItemMeetCreate_Click");
-			Form form = Child(typeof(MeetForm));
+			Form form = Helper.Child(typeof(MeetForm));
 			Type(form, "textBoxName", "Summer");
 			List<string> messages = Helper.Dialogs(delegate { Helper.Click(form, "buttonApply_Click"); });
 			CollectionAssert.IsEmpty(messages);
@@ -174,7 +159,7 @@ namespace Team_Timer_Office.Tests
 		{
 			Tree.SelectedNode = Node("Meets", "Spring");
 			Helper.Click(view, "SeasonTree_DoubleClick");
-			Form form = Child(typeof(MeetForm));
+			Form form = Helper.Child(typeof(MeetForm));
 			Assert.AreEqual("Spring", ((Control)Helper.Field(form, "textBoxName")).Text);
 			Type(form, "textBoxLocation", "Lake");
 			Helper.Click(form, "buttonApply_Click");
@@ -185,7 +170,7 @@ namespace Team_Timer_Office.Tests
 		public void NewClassFromTheClassHeading()
 		{
 			Menu("menuItemNew_Click", "Class");
-			Form form = Child(typeof(ClassGradeForm));
+			Form form = Helper.Child(typeof(ClassGradeForm));
 			Type(form, "comboBoxType", "JUNIOR");
 			Helper.Click(form, "buttonOK_Click");
 			CollectionAssert.AreEqual(new string[] {"MIXED", "JUNIOR"}, Helper.Rows(file, "select Class from PTT_CLASS"));
@@ -212,7 +197,7 @@ namespace Team_Timer_Office.Tests
 		public void ViewTableEditsAddsAndDeletesRows()
 		{
 			Menu("menuItemViewTable_Click", "Meets");
-			TableViewForm form = (TableViewForm)Child(typeof(TableViewForm));
+			TableViewForm form = (TableViewForm)Helper.Child(typeof(TableViewForm));
 			DataTable table = ((TeamTimerSet)Helper.Field(form, "Set")).Table;
 			table.Rows[0]["Location"] = "Lake";
 			table.Rows.Add(table.NewRow());
@@ -283,7 +268,7 @@ namespace Team_Timer_Office.Tests
 			Helper.Execute(file, Backstroke);
 			Tree.SelectedNode = Node("Meets", "Spring");
 			Helper.Click(view, "SeasonTree_DoubleClick");
-			Form form = Child(typeof(MeetForm));
+			Form form = Helper.Child(typeof(MeetForm));
 			Helper.Call(form, "AddEvent", Item(form, "listViewAllEvents", "Backstroke 100"));
 			Helper.Call(form, "RemoveEvent", Item(form, "listViewAddedEvents", "Freestyle 400"));
 			CollectionAssert.AreEqual(new string[] {"1|2"}, Helper.Rows(file, "select Meet,Event from PTT_MEET_EVENT"));
@@ -296,7 +281,7 @@ namespace Team_Timer_Office.Tests
 		{
 			Device(Backstroke.Replace("Backstroke',100", "Freestyle',400") + Backstroke);
 			Helper.Click(view, "menuItemMeetCreate_Click");
-			Form form = Child(typeof(MeetForm));
+			Form form = Helper.Child(typeof(MeetForm));
 			List<string> messages = Helper.Dialogs(delegate { Helper.Click(form, "buttonImport_Click"); });
 			Device(null);
 			CollectionAssert.IsEmpty(messages);
@@ -309,7 +294,7 @@ namespace Team_Timer_Office.Tests
 		{
 			Device(null);
 			Helper.Click(view, "menuItemEventCreate_Click");
-			Form form = Child(typeof(EventForm));
+			Form form = Helper.Child(typeof(EventForm));
 			List<string> messages = Helper.Dialogs(delegate { Helper.Click(form, "buttonImport_Click"); });
 			CollectionAssert.AreEqual(new string[] {"Import failed. Please check your Pocket PC is connected"}, messages);
 			Assert.AreEqual(1, Helper.Rows(file, "select * from PTT_ENTRY").Count);
@@ -321,7 +306,7 @@ namespace Team_Timer_Office.Tests
 			Helper.Execute(file, "INSERT INTO PTT_ENTRY (FirstName,LastName,Grade,Class,EntryId,UseId) VALUES ('Bob','Ray','9','MIXED','',0);");
 			Tree.SelectedNode = Node("Events", "Freestyle 400");
 			Helper.Click(view, "SeasonTree_DoubleClick");
-			Form form = Child(typeof(EventForm));
+			Form form = Helper.Child(typeof(EventForm));
 			Helper.Call(form, "AddEntrant", Item(form, "listViewAllEntrants", "Bob Ray"));
 			Helper.Call(form, "RemoveEntrant", Item(form, "listViewAddedEntrants", "Ann Lee"));
 			CollectionAssert.AreEqual(new string[] {"1|2"}, Helper.Rows(file, "select Event,Entry from PTT_EVENT_ENTRIES_RANK"));
@@ -333,7 +318,7 @@ namespace Team_Timer_Office.Tests
 			Device("INSERT INTO PTT_ENTRY (FirstName,LastName,Grade,Class,EntryId,UseId) VALUES ('Ann','Lee','9','MIXED','',0);" +
 				"INSERT INTO PTT_ENTRY (FirstName,LastName,Grade,Class,EntryId,UseId) VALUES ('Cy','Fox','8','BOYS','7',1);");
 			Helper.Click(view, "menuItemEventCreate_Click");
-			Form form = Child(typeof(EventForm));
+			Form form = Helper.Child(typeof(EventForm));
 			List<string> messages = Helper.Dialogs(delegate { Helper.Click(form, "buttonImport_Click"); });
 			Device(null);
 			CollectionAssert.IsEmpty(messages);
@@ -347,7 +332,7 @@ namespace Team_Timer_Office.Tests
 				"INSERT INTO Athlete VALUES ('Ann','Lee','F','9');INSERT INTO Athlete VALUES ('Di','Hu','F','');");
 			Tree.SelectedNode = Node("Events", "Freestyle 400");
 			Helper.Click(view, "SeasonTree_DoubleClick");
-			Form form = Child(typeof(EventForm));
+			Form form = Helper.Child(typeof(EventForm));
 			List<string> messages = Helper.Dialogs(delegate { Helper.Click(form, "buttonImportTM_Click"); }, Helper.Pick(Helper.Field(form, "openFileDialog"), athletes));
 			CollectionAssert.IsEmpty(messages);
 			CollectionAssert.AreEqual(new string[] {"Ann|Lee|9|MIXED", "Di|Hu|9|F"}, Helper.Rows(file, "select FirstName,LastName,Grade,Class from PTT_ENTRY"));
@@ -357,7 +342,7 @@ namespace Team_Timer_Office.Tests
 		public void NewEntrantAddsItsNewClassAndGrade()
 		{
 			Menu("menuItemNew_Click", "Entrants");
-			Form form = Child(typeof(EntrantForm));
+			Form form = Helper.Child(typeof(EntrantForm));
 			Type(form, "textBoxFirstName", "Bob");
 			Type(form, "textBoxSecondName", "Ray");
 			Type(form, "comboBoxClass", "BOYS");

@@ -26,12 +26,7 @@ namespace Team_Timer_Office.Tests
 		[TearDown]
 		public void CloseChildren()
 		{
-			foreach (Form child in Helper.Main.MdiChildren)
-			{
-				if (!(child is AssistantForm))
-					child.Close();
-			}
-			Application.DoEvents();
+			Helper.CloseChildren();
 		}
 
 		private static TreeView Tasks
