@@ -101,6 +101,7 @@ namespace Team_Timer_Office
 			printDlg.Document = document;
 			if (printDlg.ShowDialog() == DialogResult.OK)
 			{
+				document.PrintController = new StandardPrintController();
 				printDlg.Document.Print();
 			}
 		}
@@ -110,6 +111,7 @@ namespace Team_Timer_Office
 			PrintPreviewDialog previewDlg = new PrintPreviewDialog();
 			previewDlg.Document = document;
 			previewDlg.Size = new Size(600,400);
+			document.PrintController = new PreviewPrintController();
 			previewDlg.ShowDialog();
 		}
 
@@ -148,7 +150,7 @@ namespace Team_Timer_Office
 				size.Height = lineheight;				
 
 				pageNumber++;
-				StringFormat format = new StringFormat();
+				StringFormat format = new StringFormat(StringFormatFlags.NoClip);
 				format.Alignment = StringAlignment.Far;
 				format.Trimming = StringTrimming.EllipsisCharacter;
 				

@@ -441,7 +441,7 @@ namespace Team_Timer_Office
 					labelDate.Text = "";
 					this.Text = labelMeet.Text + " " + labelLocation.Text;
 
-					commandString = "select Event from PTT_MEET_RESULT where FirstName =? and LastName = ?";
+					commandString = "select distinct Event from PTT_MEET_RESULT where FirstName =? and LastName = ?";
 					command.CommandText = commandString;
 
 					adapter.SelectCommand = command;
@@ -569,14 +569,14 @@ namespace Team_Timer_Office
 				updateCommand.Parameters.Add("Event", System.Data.OleDb.OleDbType.VarChar, 40, "Event");
 				updateCommand.Parameters.Add("FinalTime", System.Data.OleDb.OleDbType.VarChar, 40, "FinalTime");
 				updateCommand.Parameters.Add("Laps", System.Data.OleDb.OleDbType.VarChar, 40, "Laps");
-				updateCommand.Parameters.Add("Meet", System.Data.OleDb.OleDbType.VarChar).Value = view.Table.TableName;
+				updateCommand.Parameters.Add("Meet", System.Data.OleDb.OleDbType.VarChar).Value = viewRow.Row["Meet"];
 				updateCommand.Parameters.Add("FirstName", System.Data.OleDb.OleDbType.VarChar).Value = firstName;
 				updateCommand.Parameters.Add("LastName", System.Data.OleDb.OleDbType.VarChar).Value = lastName;
-				updateCommand.Parameters.Add("WhereEvent", System.Data.OleDb.OleDbType.VarChar).Value = viewRow.Row["Event"];
+				updateCommand.Parameters.Add("WhereEvent", System.Data.OleDb.OleDbType.VarChar).Value = view.Table.TableName;
 				adapter.UpdateCommand = updateCommand;
 
 				viewRow.EndEdit();
-				object[] keys = {view.Table.TableName,firstName,lastName,viewRow.Row["Event"]};
+				object[] keys = {viewRow.Row["Meet"],firstName,lastName,view.Table.TableName};
 
 				viewAll.Sort = "Meet ASC, FirstName ASC,LastName ASC,Event ASC";
 
@@ -588,7 +588,7 @@ namespace Team_Timer_Office
 					{
 						DataRow dr = viewAll[i].Row;
 						dr.BeginEdit();
-						dr["Event"] = viewRow["Event"];
+						dr["Event"] = view.Table.TableName;
 						dr["FinalTime"] = viewRow["FinalTime"];
 						dr["Laps"] = viewRow["Laps"];
 						dr.EndEdit();

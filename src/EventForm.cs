@@ -849,7 +849,7 @@ namespace Team_Timer_Office
 						entrantSet.Insert(inserted);
 					}
 				}
-			
+				entrantSet.SelectAll();
 				LoadAllEntrants();
 			}
 			else
@@ -1056,7 +1056,7 @@ namespace Team_Timer_Office
 							entrantSet.Insert(inserted);
 						}
 					}
-			
+					entrantSet.SelectAll();
 					LoadAllEntrants();
 
 					UpdateData();

@@ -696,6 +696,7 @@ namespace Team_Timer_Office
 						eventSet.Insert(insert);
 					}
 				}
+				eventSet.SelectAll();
 				LoadAllEvents();
 			}
 			else

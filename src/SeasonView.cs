@@ -672,7 +672,10 @@ namespace Team_Timer_Office
 					eventEntrantSet.Adapter.RowUpdated -= new OleDbRowUpdatedEventHandler(adapter_RowUpdated);
 					eventEntrantSet.SelectAll();
 
+					classSet.Adapter.RowUpdated -= new OleDbRowUpdatedEventHandler(adapter_RowUpdated);
 					classSet.SelectAll();
+
+					gradeSet.Adapter.RowUpdated -= new OleDbRowUpdatedEventHandler(adapter_RowUpdated);
 					gradeSet.SelectAll();
 
 					meetSet.Adapter.RowUpdated += new OleDbRowUpdatedEventHandler(adapter_RowUpdated);
@@ -680,6 +683,8 @@ namespace Team_Timer_Office
 					entrantSet.Adapter.RowUpdated += new OleDbRowUpdatedEventHandler(adapter_RowUpdated);
 					meetEventSet.Adapter.RowUpdated += new OleDbRowUpdatedEventHandler(adapter_RowUpdated);
 					eventEntrantSet.Adapter.RowUpdated += new OleDbRowUpdatedEventHandler(adapter_RowUpdated);
+					classSet.Adapter.RowUpdated += new OleDbRowUpdatedEventHandler(adapter_RowUpdated);
+					gradeSet.Adapter.RowUpdated += new OleDbRowUpdatedEventHandler(adapter_RowUpdated);
 			}
 			catch (OleDbException e)
 			{
@@ -739,6 +744,8 @@ namespace Team_Timer_Office
 					if (key.type == typeof(MeetSet)) form = meetSet.Form(key.keys, this);
 					if (key.type == typeof(EntrantSet)) form = entrantSet.Form(key.keys, this);
 					if (key.type == typeof(EventSet)) form = eventSet.Form(key.keys, this);
+					if (key.type == typeof(ClassSet)) form = classSet.Form(key.keys, this);
+					if (key.type == typeof(GradeSet)) form = gradeSet.Form(key.keys, this);
 
 					if (form != null)
 					{
@@ -988,21 +995,21 @@ namespace Team_Timer_Office
 
 		private void menuItemMeetCreate_Click(object sender, System.EventArgs e)
 		{
-			MeetForm form = new MeetForm(new MeetSet(PTTConnection), new ArrayList(), this);
+			MeetForm form = new MeetForm(meetSet, new ArrayList(), this);
 			form.MdiParent = this.MdiParent;
 			form.Show();
 		}
 
 		private void menuItemEventCreate_Click(object sender, System.EventArgs e)
 		{
-			EventForm form = new EventForm(new EventSet(PTTConnection), new ArrayList(), this);
+			EventForm form = new EventForm(eventSet, new ArrayList(), this);
 			form.MdiParent = this.MdiParent;
 			form.Show();
 		}
 
 		private void menuItemEntrantCreate_Click(object sender, System.EventArgs e)
 		{
-			EntrantForm form = new EntrantForm(new EntrantSet(PTTConnection), new ArrayList(), this);
+			EntrantForm form = new EntrantForm(entrantSet as EntrantSet, new ArrayList(), this);
 			form.MdiParent = this.MdiParent;
 			form.Show();
 		}
@@ -1104,7 +1111,7 @@ namespace Team_Timer_Office
 								row["Event"] = scrKey.keys[0];
 								meetEvent.Insert(row);
 
-								target.Nodes.Insert(0, source);
+								target.Nodes.Insert(0, (TreeNode)source.Clone());
 							}
 						}
 					}
@@ -1125,7 +1132,7 @@ namespace Team_Timer_Office
 								row["Entry"] = scrKey.keys[0];
 								eventEntrant.Insert(row);
 
-								target.Nodes.Insert(0, source);
+								target.Nodes.Insert(0, (TreeNode)source.Clone());
 							}
 						}
 					}

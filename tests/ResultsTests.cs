@@ -93,26 +93,80 @@ namespace Team_Timer_Office.Tests
 			Assert.AreEqual("Pool", ((Label)Helper.Field(report, "labelLocation")).Text);
 		}
 
-		[Test]
-		public void PrintPreviewDrawsTheGrids()
+		private static string Pdfs
 		{
-			Form report = Report(typeof(MeetReport), "Spring");
+			get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "PDF"); }
+		}
+
+		/// <summary>
+		/// Waits until the printer's queue is empty, then returns the PDFs that cups-pdf has made,
+		/// oldest first.
+		/// </summary>
+		private static string[] Printed()
+		{
+			for (int i = 0; i < 120 && Run("lpstat", "-o") != ""; i++)
+				System.Threading.Thread.Sleep(500);
+			Directory.CreateDirectory(Pdfs);
+			string[] files = Directory.GetFiles(Pdfs, "*.pdf");
+			Array.Sort(files, delegate(string a, string b) { return File.GetLastWriteTime(a).CompareTo(File.GetLastWriteTime(b)); });
+			return files;
+		}
+
+		private static string Run(string command, string arguments)
+		{
+			System.Diagnostics.ProcessStartInfo start = new System.Diagnostics.ProcessStartInfo(command, arguments);
+			start.UseShellExecute = false;
+			start.RedirectStandardOutput = true;
+			using (System.Diagnostics.Process process = System.Diagnostics.Process.Start(start))
+			{
+				string output = process.StandardOutput.ReadToEnd();
+				process.WaitForExit();
+				return output;
+			}
+		}
+
+		/// <summary>
+		/// The number of pages drawn while the handler runs; a print dialog is answered with its OK
+		/// button, as a user does.
+		/// </summary>
+		private static int Pages(Form report, string handler)
+		{
 			PrintDocument document = (PrintDocument)Helper.Field(Helper.Field(report, "printer"), "document");
 			int pages = 0;
-			document.PrintPage += delegate { pages++; };
-			Helper.Dialogs(delegate { Helper.Click(report, "menuItem4_Click"); });
-			Assert.Greater(pages, 0);
+			PrintPageEventHandler count = delegate { pages++; };
+			document.PrintPage += count;
+			Helper.Dialogs(delegate { Helper.Click(report, handler); }, delegate(Form dialog)
+			{
+				if (dialog.AcceptButton != null)
+					dialog.AcceptButton.PerformClick();
+			});
+			document.PrintPage -= count;
+			return pages;
 		}
 
 		[Test]
-		public void PrintSendsTheGridsToThePrinter()
+		public void PrintAfterPrintPreviewPrintsTheGridsText()
+		{
+			Form report = Report(typeof(MeetReport), "Spring");
+			int before = Printed().Length;
+			Assert.Greater(Pages(report, "menuItem4_Click"), 0);
+			Assert.Greater(Pages(report, "menuItemPrint_Click"), 0);
+			string[] printed = Printed();
+			Assert.AreEqual(before + 1, printed.Length);
+			string text = Run("pdftotext", "\"" + printed[before] + "\" -");
+			foreach (string expected in new string[] {"Spring Pool 3/1/2026", "Freestyle 400", "FinalTime", "61.20", "65.00"})
+				StringAssert.Contains(expected, text);
+		}
+
+		[Test]
+		public void PrintPreviewAfterPrintPrintsNothingMore()
 		{
 			Form report = Report(typeof(EntrantReport), "Spring", "Freestyle 400", "Ann Lee");
-			PrintDocument document = (PrintDocument)Helper.Field(Helper.Field(report, "printer"), "document");
-			List<string> printed = new List<string>();
-			document.EndPrint += delegate(object sender, PrintEventArgs e) { printed.Add(document.PrinterSettings.PrinterName); };
-			Helper.Dialogs(delegate { Helper.Click(report, "menuItemPrint_Click"); });
-			CollectionAssert.AreEqual(new string[] {new PrinterSettings().PrinterName}, printed);
+			int before = Printed().Length;
+			Assert.Greater(Pages(report, "menuItemPrint_Click"), 0);
+			Assert.AreEqual(before + 1, Printed().Length);
+			Assert.Greater(Pages(report, "menuItem4_Click"), 0);
+			Assert.AreEqual(before + 1, Printed().Length);
 		}
 	
 		/// <summary>
@@ -164,11 +218,12 @@ namespace Team_Timer_Office.Tests
 		}
 
 		[Test]
-		public void EntrantReport2DeleteChangesTheFile()
+		public void EntrantReport2EditAndDeleteChangeTheFile()
 		{
 			Report(typeof(EntrantReport), "Spring", "Freestyle 400", "Ann Lee");
 			Form report = Helper.Child(typeof(EntrantReport2));
 			Edit(report, "FinalTime", "60.90");
+			CollectionAssert.AreEqual(new string[] {"60.90", "65.00", "80.50"}, Helper.Rows(file, "select FinalTime from PTT_MEET_RESULT"));
 			Delete(report);
 			CollectionAssert.AreEqual(new string[] {"Bob|65.00", "Ann|80.50"}, Helper.Rows(file, "select FirstName,FinalTime from PTT_MEET_RESULT"));
 		}
@@ -220,6 +275,16 @@ namespace Team_Timer_Office.Tests
 			texts = Export(Helper.Child(typeof(EntrantReport2)), "Ann Lee");
 			StringAssert.Contains("<b>Backstroke 100</b>", texts[0]);
 			Assert.AreEqual("Meet\tLocation\tDate\tLaps\tFinalTime\nSpring\tPool\t3/1/2026\t2\t61.20\nMeet\tLocation\tDate\tLaps\tFinalTime\nSummer\tLake\t6/1/2026\t1\t80.50\n", texts[1]);
+		}
+
+		[Test]
+		public void EntrantReport2ShowsAnEventSwumAtTwoMeetsOnce()
+		{
+			Helper.Execute(file, "INSERT INTO PTT_MEET_RESULT (Meet,Location,Date,Event,Laps,FirstName,LastName,FinalTime) VALUES ('Summer','Lake','6/1/2026','Freestyle 400',2,'Ann','Lee','60.00');");
+			Report(typeof(EntrantReport), "Spring", "Freestyle 400", "Ann Lee");
+			Form report = Helper.Child(typeof(EntrantReport2));
+			CollectionAssert.AreEqual(new string[] {"Freestyle 400", "Spring|Pool|3/1/2026|2|61.20", "Summer|Lake|6/1/2026|2|60.00", "Backstroke 100", "Summer|Lake|6/1/2026|1|80.50"}, Grids(report));
+			StringAssert.StartsWith("Meet,Location,Date,Laps,FinalTime\nSpring,Pool,3/1/2026,2,61.20\nSummer,Lake,6/1/2026,2,60.00\nMeet,", Export(report, "Ann Lee")[2]);
 		}
 
 		[Test]

@@ -7,6 +7,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
+using System.Threading;
 using System.Windows.Forms;
 using NUnit.Framework;
 
@@ -143,17 +144,30 @@ namespace Team_Timer_Office.Tests
 			CollectionAssert.AreEqual(new string[] {"1|1", "2|1"}, Helper.Rows(file, "select Meet,Event from PTT_MEET_EVENT"));
 		}
 
-		[Test]
-		public void NewMeetFromFileNew()
+		/// <summary>
+		/// Opens a form from File > New, types each field's text and saves it.
+		/// </summary>
+		private void FileNew(string handler, Type type, params string[] fields)
 		{
-			Helper.Click(view, "menuItemMeetCreate_Click");
-			Form form = Helper.Child(typeof(MeetForm));
-			Type(form, "textBoxName", "Summer");
-			List<string> messages = Helper.Dialogs(delegate { Helper.Click(form, "buttonApply_Click"); });
-			CollectionAssert.IsEmpty(messages);
-			CollectionAssert.AreEqual(new string[] {"Spring", "Summer"}, Helper.Rows(file, "select Name from PTT_MEET"));
+			Helper.Click(view, handler);
+			Form form = Helper.Child(type);
+			for (int i = 0; i < fields.Length; i += 2)
+				Type(form, fields[i], fields[i + 1]);
+			CollectionAssert.IsEmpty(Helper.Dialogs(delegate { Helper.Click(form, "buttonApply_Click"); }));
 		}
-	
+
+		[Test]
+		public void FileNewItemsShowInTheTree()
+		{
+			FileNew("menuItemMeetCreate_Click", typeof(MeetForm), "textBoxName", "Summer");
+			FileNew("menuItemEventCreate_Click", typeof(EventForm), "textBoxName", "Medley");
+			FileNew("menuItemEntrantCreate_Click", typeof(EntrantForm), "textBoxFirstName", "Eve", "textBoxSecondName", "Moss");
+			CollectionAssert.AreEqual(new string[] {"Spring", "Summer"}, Helper.Rows(file, "select Name from PTT_MEET"));
+			Assert.IsNotNull(Node("Meets", "Summer"));
+			Assert.IsNotNull(Node("Events", "Medley 100"));
+			Assert.IsNotNull(Node("Entrants", "Eve Moss"));
+		}
+
 		[Test]
 		public void EditMeetByDoubleClick()
 		{
@@ -167,13 +181,37 @@ namespace Team_Timer_Office.Tests
 		}
 
 		[Test]
-		public void NewClassFromTheClassHeading()
+		public void NewClassAndGradeShowUnderTheirHeadings()
 		{
 			Menu("menuItemNew_Click", "Class");
 			Form form = Helper.Child(typeof(ClassGradeForm));
 			Type(form, "comboBoxType", "JUNIOR");
 			Helper.Click(form, "buttonOK_Click");
+			form.Close();
+			Menu("menuItemNew_Click", "Grade");
+			form = Helper.Child(typeof(ClassGradeForm));
+			Type(form, "comboBoxType", "10");
+			Helper.Click(form, "buttonOK_Click");
 			CollectionAssert.AreEqual(new string[] {"MIXED", "JUNIOR"}, Helper.Rows(file, "select Class from PTT_CLASS"));
+			Assert.IsNotNull(Node("Class", "JUNIOR"));
+			Assert.IsNotNull(Node("Grade", "10"));
+		}
+
+		[Test]
+		public void EditClassAndGradeByDoubleClick()
+		{
+			foreach (string[] item in new string[][] {new string[] {"Class", "MIXED", "OPEN"}, new string[] {"Grade", "9", "12"}})
+			{
+				Tree.SelectedNode = Node(item[0], item[1]);
+				Helper.Click(view, "SeasonTree_DoubleClick");
+				Form form = Helper.Child(typeof(ClassGradeForm));
+				Assert.AreEqual(item[1], ((Control)Helper.Field(form, "comboBoxType")).Text);
+				Type(form, "comboBoxType", item[2]);
+				Helper.Click(form, "buttonUpdate_Click");
+				form.Close();
+				CollectionAssert.AreEqual(new string[] {item[2]}, Helper.Rows(file, "select " + item[0] + " from PTT_" + item[0]));
+				Assert.IsNotNull(Node(item[0], item[2]));
+			}
 		}
 
 		[Test]
@@ -228,8 +266,18 @@ namespace Team_Timer_Office.Tests
 				" VALUES (0,'Backstroke',100,1,1,2000,'MIXED','Tahoma',8,400,0,0);" +
 				"INSERT INTO PTT_ENTRY (FirstName,LastName,Grade,Class,EntryId,UseId) VALUES ('Bob','Ray','9','MIXED','',0);");
 			view.ReloadAll();
-			Drag(Node("Events", "Backstroke 100"), Node("Meets", "Spring"));
-			Drag(Node("Entrants", "Bob Ray"), Node("Events", "Backstroke 100"));
+			Tree.ExpandAll();
+			// A drop that never returns is stopped, and the test fails, rather than hanging.
+			Thread test = Thread.CurrentThread;
+			using (new System.Threading.Timer(delegate { test.Abort(); }, null, 20000, Timeout.Infinite))
+			{
+				Drag(Node("Events", "Backstroke 100"), Node("Meets", "Spring"));
+				Drag(Node("Entrants", "Bob Ray"), Node("Events", "Backstroke 100"));
+				Drag(Node("Events", "Backstroke 100"), Node("Meets", "Spring"));
+			}
+			Assert.IsNotNull(Node("Meets", "Spring", "Backstroke 100"));
+			Assert.IsNotNull(Node("Events", "Backstroke 100", "Bob Ray"));
+			Assert.IsNotNull(Node("Entrants", "Bob Ray"));
 			CollectionAssert.AreEqual(new string[] {"1|1", "1|2"}, Helper.Rows(file, "select Meet,Event from PTT_MEET_EVENT order by Event"));
 			CollectionAssert.AreEqual(new string[] {"1|1", "2|2"}, Helper.Rows(file, "select Event,Entry from PTT_EVENT_ENTRIES_RANK order by Event"));
 		}
@@ -280,13 +328,15 @@ namespace Team_Timer_Office.Tests
 		public void MeetFormImportsTheDevicesNewEvents()
 		{
 			Device(Backstroke.Replace("Backstroke',100", "Freestyle',400") + Backstroke);
-			Helper.Click(view, "menuItemMeetCreate_Click");
+			Tree.SelectedNode = Node("Meets", "Spring");
+			Helper.Click(view, "SeasonTree_DoubleClick");
 			Form form = Helper.Child(typeof(MeetForm));
 			List<string> messages = Helper.Dialogs(delegate { Helper.Click(form, "buttonImport_Click"); });
 			Device(null);
 			CollectionAssert.IsEmpty(messages);
 			CollectionAssert.AreEqual(new string[] {"Freestyle|400", "Backstroke|100"}, Helper.Rows(file, "select Name,Length from PTT_EVENT"));
-			Assert.IsNotNull(Item(form, "listViewAllEvents", "Backstroke 100"));
+			Helper.Call(form, "AddEvent", Item(form, "listViewAllEvents", "Backstroke 100"));
+			CollectionAssert.AreEqual(new string[] {"1|1", "1|2"}, Helper.Rows(file, "select Meet,Event from PTT_MEET_EVENT"));
 		}
 
 		[Test]
@@ -316,13 +366,18 @@ namespace Team_Timer_Office.Tests
 		public void EventFormImportsTheDevicesNewEntrants()
 		{
 			Device("INSERT INTO PTT_ENTRY (FirstName,LastName,Grade,Class,EntryId,UseId) VALUES ('Ann','Lee','9','MIXED','',0);" +
-				"INSERT INTO PTT_ENTRY (FirstName,LastName,Grade,Class,EntryId,UseId) VALUES ('Cy','Fox','8','BOYS','7',1);");
-			Helper.Click(view, "menuItemEventCreate_Click");
+				"INSERT INTO PTT_ENTRY (FirstName,LastName,Grade,Class,EntryId,UseId) VALUES ('Cy','Fox','8','BOYS','7',1);" +
+				"INSERT INTO PTT_ENTRY (FirstName,LastName,Grade,Class,EntryId,UseId) VALUES ('Di','Hu','8','BOYS','',0);");
+			Tree.SelectedNode = Node("Events", "Freestyle 400");
+			Helper.Click(view, "SeasonTree_DoubleClick");
 			Form form = Helper.Child(typeof(EventForm));
 			List<string> messages = Helper.Dialogs(delegate { Helper.Click(form, "buttonImport_Click"); });
 			Device(null);
 			CollectionAssert.IsEmpty(messages);
-			CollectionAssert.AreEqual(new string[] {"Ann|Lee|9|MIXED", "Cy|Fox|8|BOYS"}, Helper.Rows(file, "select FirstName,LastName,Grade,Class from PTT_ENTRY"));
+			CollectionAssert.AreEqual(new string[] {"Ann|Lee|9|MIXED", "Cy|Fox|8|BOYS", "Di|Hu|8|BOYS"}, Helper.Rows(file, "select FirstName,LastName,Grade,Class from PTT_ENTRY"));
+			Assert.IsNotNull(Item(form, "listViewAllEntrants", "Cy Fox"));
+			Helper.Call(form, "AddEntrant", Item(form, "listViewAllEntrants", "Di Hu"));
+			CollectionAssert.AreEqual(new string[] {"1|1", "1|3"}, Helper.Rows(file, "select Event,Entry from PTT_EVENT_ENTRIES_RANK"));
 		}
 
 		[Test]
@@ -336,6 +391,11 @@ namespace Team_Timer_Office.Tests
 			List<string> messages = Helper.Dialogs(delegate { Helper.Click(form, "buttonImportTM_Click"); }, Helper.Pick(Helper.Field(form, "openFileDialog"), athletes));
 			CollectionAssert.IsEmpty(messages);
 			CollectionAssert.AreEqual(new string[] {"Ann|Lee|9|MIXED", "Di|Hu|9|F"}, Helper.Rows(file, "select FirstName,LastName,Grade,Class from PTT_ENTRY"));
+			Helper.Call(form, "AddEntrant", Item(form, "listViewAllEntrants", "Di Hu"));
+			CollectionAssert.AreEqual(new string[] {"1|1", "1|2"}, Helper.Rows(file, "select Event,Entry from PTT_EVENT_ENTRIES_RANK"));
+			Tree.SelectedNode = Node("Entrants", "Di Hu");
+			Helper.Click(view, "SeasonTree_DoubleClick");
+			Assert.IsFalse(((CheckBox)Helper.Field(Helper.Child(typeof(EntrantForm)), "checkBoxNumber")).Checked);
 		}
 
 		[Test]

@@ -2,7 +2,8 @@
  * Stand-in for the Jet OLE DB command: runs its text on the connection's SQLite database, binding
  * the ? markers by position. The Jet SQL that the program sends and SQLite does not take is
  * translated when the command runs: select @@IDENTITY gives the last inserted row id, and
- * DELETE * FROM becomes DELETE FROM. Every database error is thrown as OleDbException.
+ * DELETE * FROM becomes DELETE FROM. As Jet's Yes/No columns are never null, a null Boolean
+ * parameter is sent as false. Every database error is thrown as OleDbException.
  */
 using System.Data.Common;
 using System.Text.RegularExpressions;
@@ -80,7 +81,7 @@ namespace System.Data.OleDb
 			foreach (OleDbParameter parameter in parameters)
 			{
 				SqliteParameter bound = new SqliteParameter();
-				bound.Value = parameter.Value;
+				bound.Value = parameter.OleDbType == OleDbType.Boolean && Convert.IsDBNull(parameter.Value) ? false : parameter.Value;
 				command.Parameters.Add(bound);
 			}
 			return command;
