@@ -387,7 +387,7 @@ namespace Team_Timer_Office
 			this.ShowInTaskbar = false;
 			this.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
 			this.Text = "Office Assistant";
-			this.Closing += new System.ComponentModel.CancelEventHandler(this.AssistantForm_Closing);
+			this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.AssistantForm_Closing);
 			this.Load += new System.EventHandler(this.AssistantForm_Load);
 			this.Activated += new System.EventHandler(this.AssistantForm_Activated);
 			this.panel1.ResumeLayout(false);
@@ -545,11 +545,18 @@ namespace Team_Timer_Office
 		}
 
 		/// <summary>
-		/// Only clears Active; the close itself is not cancelled.
+		/// Clears Active. A close by the user, such as the child-close key, only hides the form, as
+		/// the Close button does, so the shared instance stays reusable; closing the main window
+		/// closes it.
 		/// </summary>
-		private void AssistantForm_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+		private void AssistantForm_Closing(object sender, System.Windows.Forms.FormClosingEventArgs e)
 		{
 			Active = false;
+			if( e.CloseReason == CloseReason.UserClosing )
+			{
+				e.Cancel = true;
+				Hide();
+			}
 		}
 
 		private void tip_Closed(object sender, System.EventArgs e)
@@ -557,11 +564,12 @@ namespace Team_Timer_Office
 		}
 
 		/// <summary>
-		/// Message 82 opens the help contents before normal processing continues.
+		/// Message 83, the help key's request, opens the help contents before normal processing
+		/// continues.
 		/// </summary>
 		protected override void WndProc(ref Message m)
 		{
-			if( m.Msg == 82 )
+			if( m.Msg == 83 )
 			{
 				Contents();
 			}

@@ -142,9 +142,9 @@ namespace Team_Timer_Office
 
 		/// <summary>
 		/// Edits the row found by ID when exactly one row matches, otherwise builds a new row; it
-		/// then writes the combo text into the primary key column and inserts or updates. For
-		/// example, opening MIXED and typing JUNIOR edits that row, and the update command finds it
-		/// by its original key.
+		/// then writes the combo text into the primary key column, inserts or updates, and takes the
+		/// text as the new ID. For example, opening MIXED and typing JUNIOR edits that row, the
+		/// update command finds it by its original key, and a later Apply edits JUNIOR.
 		/// </summary>
 		private void UpdateData()
 		{
@@ -185,6 +185,7 @@ namespace Team_Timer_Office
 					{
 						Set.Update();
 					}
+					ID = comboBoxType.Text;
 				}
 			}
 			catch (OleDbException ex)
@@ -243,6 +244,7 @@ namespace Team_Timer_Office
 			if (parent!=null)
 			{
 				parent.FileNameChanged -= new Team_Timer_Office.SeasonView.OnFileNameChanged(this.parent_FileNameChanged);
+				parent.Closing -= new System.ComponentModel.CancelEventHandler(parent_Closing);
 			}
 		}
 

@@ -113,6 +113,7 @@ namespace Team_Timer_Office
 			previewDlg.Size = new Size(600,400);
 			document.PrintController = new PreviewPrintController();
 			previewDlg.ShowDialog();
+			previewDlg.Dispose();
 		}
 
 
@@ -143,8 +144,9 @@ namespace Team_Timer_Office
 			if (currentGrid < dataGrids.Count)
 			{
 				// Lines are counted in body-font lines: a 900-unit margin height with a 15-unit
-				// line gives 60. Every title, header or row uses one or two of them, whatever its
-				// font.
+				// line gives 60. Titles, captions and headers may use a larger font, so a grid
+				// also starts only where its caption, header and first row fit above the bottom
+				// margin, and a row only where it fits.
 				lines = e.MarginBounds.Height/lineheight ;
 		
 				size.Height = lineheight;				
@@ -171,10 +173,12 @@ namespace Team_Timer_Office
 
 				format.Alignment = StringAlignment.Near;
 				
-				while (linesSoFar < lines && currentGrid < dataGrids.Count)
+				while (linesSoFar < lines && currentGrid < dataGrids.Count
+					&& y + calcheight + (currentRow == 0 ? 3 * (int)sectionFont.GetHeight(e.Graphics) : 0) <= e.MarginBounds.Bottom)
 				{
 					DataGrid workingGrid = (DataGrid)dataGrids[currentGrid];
-					System.Data.DataTable workingTable = (workingGrid.DataSource as System.Data.DataView).Table;
+					System.Data.DataView workingView = workingGrid.DataSource as System.Data.DataView;
+					System.Data.DataTable workingTable = workingView.Table;
 
 					// The caption and header are drawn only when a grid starts, so a grid
 					// continued on a new page resumes without them. Headers come from the first
@@ -220,7 +224,7 @@ namespace Team_Timer_Office
 					}
 					// Reached after the last row, or at once for an empty table: moves on to the
 					// next grid and leaves a blank line.
-					if (currentRow == workingTable.Rows.Count)
+					if (currentRow == workingView.Count)
 					{
 						currentRow = 0;
 						currentGrid ++;
@@ -247,13 +251,14 @@ namespace Team_Timer_Office
 							format.Alignment = StringAlignment.Center;
 							if (workingGrid.TableStyles.Count > 0)
 							{
-								// Rows are read by index from the view's underlying table; with a
-								// table style, each column is looked up by its MappingName.
-								e.Graphics.DrawString(workingTable.Rows[currentRow][workingGrid.TableStyles[0].GridColumnStyles[Col].MappingName].ToString(), font, myDrawBrush, drawRect, format);
+								// Rows are read by index from the view, in its sort order and
+								// filter; with a table style, each column is looked up by its
+								// MappingName.
+								e.Graphics.DrawString(workingView[currentRow][workingGrid.TableStyles[0].GridColumnStyles[Col].MappingName].ToString(), font, myDrawBrush, drawRect, format);
 							}
 							else
 							{
-								e.Graphics.DrawString(workingTable.Rows[currentRow][Col].ToString(), font, myDrawBrush, drawRect, format);
+								e.Graphics.DrawString(workingView[currentRow][Col].ToString(), font, myDrawBrush, drawRect, format);
 							}
 							x+=cellRect.Width;
 						}
@@ -300,14 +305,15 @@ namespace Team_Timer_Office
 
 		/// <summary>
 		/// Margins are in hundredths of an inch, so 50 gives half-inch margins in portrait; they
-		/// are applied only while pageIsSetup is false.
+		/// are applied only on the first call, so later calls keep the user's choices.
 		/// </summary>
 		public void PrintSetup()
 		{
 			PageSetupDialog printSetup = new PageSetupDialog();
+			printSetup.Document = document;
 			if (!pageIsSetup)
 			{
-				printSetup.Document = document;
+				pageIsSetup = true;
 				printSetup.Document.DefaultPageSettings.Margins.Top = 50;
 				printSetup.Document.DefaultPageSettings.Margins.Left = 50;
 				printSetup.Document.DefaultPageSettings.Margins.Right = 50;

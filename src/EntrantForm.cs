@@ -92,6 +92,8 @@ namespace Team_Timer_Office
 			//
 			InitializeComponent();
 
+			Construct(new EntrantSet(connection), keys);
+
 			if(keys.Count != 0)
 			{
 				ID = (String)keys[0];
@@ -485,10 +487,14 @@ namespace Team_Timer_Office
 					if(adding) 
 					{
 						entrantset.Adapter.RowUpdated += new OleDbRowUpdatedEventHandler(adapter_RowUpdated);
-						
-						entrantset.Insert(entryRow);
-						
-						entrantset.Adapter.RowUpdated -= new OleDbRowUpdatedEventHandler(adapter_RowUpdated);
+						try
+						{
+							entrantset.Insert(entryRow);
+						}
+						finally
+						{
+							entrantset.Adapter.RowUpdated -= new OleDbRowUpdatedEventHandler(adapter_RowUpdated);
+						}
 					}
 					else
 					{
@@ -583,6 +589,7 @@ namespace Team_Timer_Office
 			if(parent != null)
 			{
                 parent.FileNameChanged -= new SeasonView.OnFileNameChanged(parent_FileNameChanged);
+				parent.Closing -= new CancelEventHandler(parent_Closing);
 			}
 
 		}

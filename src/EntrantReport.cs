@@ -512,7 +512,7 @@ namespace Team_Timer_Office
         {
             if (e.ListChangedType == ListChangedType.ItemChanged && e.NewIndex >= 0)
             {
-                DataView tableView = (DataView)currentGrid.DataSource;
+                DataView tableView = (DataView)sender;
                 DataRowView dr = tableView[e.NewIndex];
                 string sqlQuery = "update PTT_MEET_RESULT set  Event = ?, FinalTime = ?,Laps = ?";
                 sqlQuery += " where Meet = ? and FirstName = ? and LastName = ? and Event = ?";
@@ -523,13 +523,13 @@ namespace Team_Timer_Office
                 command.Parameters.AddWithValue("Meet", tableView.Table.TableName);
                 command.Parameters.AddWithValue("FirstName", this.firstName);
                 command.Parameters.AddWithValue("LastName", this.lastName);
-                command.Parameters.AddWithValue("WhereEvent", dr.Row["Event"]);
+                command.Parameters.AddWithValue("WhereEvent", dr.Row["Event", DataRowVersion.Original]);
                 adapter.UpdateCommand = command;
 
                 dr.EndEdit();
 
                 //set variable to check against the viewAll Dataview - needed to change the corresponding row on this datagrid to reflect any edit changes
-                object[] row = { tableView.Table.TableName, this.firstName, this.lastName, dr.Row["Event"], };
+                object[] row = { tableView.Table.TableName, this.firstName, this.lastName, dr.Row["Event", DataRowVersion.Original], };
                 viewAll.Sort = "Meet ASC, FirstName ASC,LastName ASC,Event ASC";
                 int findIndexChangeRow = viewAll.Find(row);
                 if (findIndexChangeRow >= 0)
@@ -569,9 +569,11 @@ namespace Team_Timer_Office
             {
                 int rowIndex = currentGrid.CurrentRowIndex;
                 DataView tableView = (DataView)currentGrid.DataSource;
+                if (rowIndex < 0)
+                    return;
 
                 //set variable to check against the viewAll Dataview - needed to delete thecorresponding row on this datagrid
-                object[] row = { tableView.Table.TableName, this.firstName, this.lastName, tableView.Table.Rows[rowIndex]["Event"] };
+                object[] row = { tableView.Table.TableName, this.firstName, this.lastName, tableView[rowIndex]["Event"] };
                 viewAll.Sort = "Meet ASC, FirstName ASC,LastName ASC,Event ASC";
                 tableView.Delete(rowIndex);//delete chosen row from current datagrid
                 int deleteFindIndex = viewAll.Find(row);
@@ -733,7 +735,10 @@ namespace Team_Timer_Office
         {
                 if (Dirty == true)
                 {
-                    MessageBox.Show("You have made changes to Pocket Team Timer. Do you wish to update your Pocket PC ?", "Team Timer Office", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+                    // Yes sends the results file to the Pocket PC, as PDA Export sends a season.
+                    if (MessageBox.Show("You have made changes to Pocket Team Timer. Do you wish to update your Pocket PC ?", "Team Timer Office", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes
+                        && !new PocketTeamTimer().ExportFile(PTTConnection.DataSource))
+                        MessageBox.Show(" File could not be copied. Check that your Pocket PC is connected", "Team Timer Office");
                 }
         }
         //pass value when dataset has been updated and inform corresponding form

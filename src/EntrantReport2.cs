@@ -557,7 +557,7 @@ namespace Team_Timer_Office
 			{
 
 
-				DataView view = (DataView)currentGrid.DataSource;
+				DataView view = (DataView)sender;
 				DataRowView viewRow = view[e.NewIndex];
 
 				string updateString = "update PTT_MEET_RESULT set  Event = ?, FinalTime = ?,Laps = ?";
@@ -569,14 +569,14 @@ namespace Team_Timer_Office
 				updateCommand.Parameters.Add("Event", System.Data.OleDb.OleDbType.VarChar, 40, "Event");
 				updateCommand.Parameters.Add("FinalTime", System.Data.OleDb.OleDbType.VarChar, 40, "FinalTime");
 				updateCommand.Parameters.Add("Laps", System.Data.OleDb.OleDbType.VarChar, 40, "Laps");
-				updateCommand.Parameters.Add("Meet", System.Data.OleDb.OleDbType.VarChar).Value = viewRow.Row["Meet"];
+				updateCommand.Parameters.Add("Meet", System.Data.OleDb.OleDbType.VarChar).Value = viewRow.Row["Meet", DataRowVersion.Original];
 				updateCommand.Parameters.Add("FirstName", System.Data.OleDb.OleDbType.VarChar).Value = firstName;
 				updateCommand.Parameters.Add("LastName", System.Data.OleDb.OleDbType.VarChar).Value = lastName;
 				updateCommand.Parameters.Add("WhereEvent", System.Data.OleDb.OleDbType.VarChar).Value = view.Table.TableName;
 				adapter.UpdateCommand = updateCommand;
 
 				viewRow.EndEdit();
-				object[] keys = {viewRow.Row["Meet"],firstName,lastName,view.Table.TableName};
+				object[] keys = {viewRow.Row["Meet", DataRowVersion.Original],firstName,lastName,view.Table.TableName};
 
 				viewAll.Sort = "Meet ASC, FirstName ASC,LastName ASC,Event ASC";
 
@@ -623,9 +623,11 @@ namespace Team_Timer_Office
 			{
 				int i = currentGrid.CurrentRowIndex;
 				DataView view = (DataView)currentGrid.DataSource;
+				if (i < 0)
+					return;
 
 				//make the keys
-				object[] keys = {view.Table.TableName,firstName,lastName,view.Table.Rows[i]["Meet"]};
+				object[] keys = {view.Table.TableName,firstName,lastName,view[i]["Meet"]};
 
 				viewAll.Sort = "Event ASC, FirstName ASC,LastName ASC,Meet ASC";
 				view.Delete(i);
@@ -826,8 +828,10 @@ namespace Team_Timer_Office
 
 		private void MeetReport_Closing(object sender, System.ComponentModel.CancelEventArgs e)
 		{
-			if(dirty == true)
-				MessageBox.Show("You have made changes to Pocket Team Timer. Do you wish to update your Pocket PC ?","Team Timer Office",MessageBoxButtons.YesNo,MessageBoxIcon.Warning);
+			// Yes sends the results file to the Pocket PC, as PDA Export sends a season.
+			if(dirty == true && MessageBox.Show("You have made changes to Pocket Team Timer. Do you wish to update your Pocket PC ?","Team Timer Office",MessageBoxButtons.YesNo,MessageBoxIcon.Warning) == DialogResult.Yes
+				&& !new PocketTeamTimer().ExportFile(PTTConnection.DataSource))
+				MessageBox.Show(" File could not be copied. Check that your Pocket PC is connected","Team Timer Office");
 			
 		}
 	}

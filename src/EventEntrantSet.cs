@@ -92,10 +92,13 @@ namespace Team_Timer_Office
 			get
 			{
 				OleDbCommand command = database.CreateCommand();
-				command.CommandText = "update " + TableName + " set Event = ?,Entry = ?,Rank = ? ";
+				// The where clause takes the row's original pair, so only that row changes.
+				command.CommandText = "update " + TableName + " set Event = ?,Entry = ?,Rank = ? where Event = ? and Entry = ?";
 				command.Parameters.Add("Event", OleDbType.Integer,0,"Event");
 				command.Parameters.Add("Entry", OleDbType.Integer,0,"Entry");
 				command.Parameters.Add("Rank", OleDbType.Integer,0,"Rank");
+				command.Parameters.Add("Original_Event", OleDbType.Integer,0,"Event").SourceVersion = DataRowVersion.Original;
+				command.Parameters.Add("Original_Entry", OleDbType.Integer,0,"Entry").SourceVersion = DataRowVersion.Original;
 				return command;
 			}
 		}

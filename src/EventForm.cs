@@ -618,7 +618,8 @@ namespace Team_Timer_Office
 			{
 				bool noRows = false;
 				DataRow row=null;
-				parent_FileNameChanged(parent.File);
+				if (parent != null)
+					parent_FileNameChanged(parent.File);
 				Set.Adapter.RowUpdated += new OleDbRowUpdatedEventHandler(Adapter_RowUpdated);
 
 				if (ID != null)
@@ -663,7 +664,6 @@ namespace Team_Timer_Office
 					{
 						Set.Update();
 					}
-					Set.Adapter.RowUpdated -= new OleDbRowUpdatedEventHandler(Adapter_RowUpdated);
 					UpdateClass();
 					LoadEntrants();
 					buttonApply.Text="Update";
@@ -676,6 +676,10 @@ namespace Team_Timer_Office
 			catch (Exception ex)
 			{
 				MessageBox.Show(ex.Message, "Team Timer Office");
+			}
+			finally
+			{
+				Set.Adapter.RowUpdated -= new OleDbRowUpdatedEventHandler(Adapter_RowUpdated);
 			}
 		}
 		private void buttonApply_Click(object sender, System.EventArgs e)
@@ -819,7 +823,8 @@ namespace Team_Timer_Office
 			Form form = entrantSet.Form(new ArrayList(), SeasonViewForm);
 			form.ShowDialog();
 			LoadAllEntrants();
-			SeasonViewForm.ReloadAll();
+			if (SeasonViewForm != null)
+				SeasonViewForm.ReloadAll();
 		}
 
 		private void buttonImport_Click(object sender, System.EventArgs e)
@@ -841,12 +846,13 @@ namespace Team_Timer_Office
 					if (rows.Length == 0)
 					{
 						DataRow inserted = entrantSet.Table.NewRow();
-						inserted["ID"] = command.ExecuteScalar();
 						for(int i=1; i<row.ItemArray.Length; i++)
 						{
 							inserted[i] = row[i];
 						}
 						entrantSet.Insert(inserted);
+						inserted["ID"] = command.ExecuteScalar();
+						inserted.AcceptChanges();
 					}
 				}
 				entrantSet.SelectAll();
@@ -1000,6 +1006,7 @@ namespace Team_Timer_Office
 			if (parent != null)
 			{
 				parent.FileNameChanged -= new SeasonView.OnFileNameChanged(parent_FileNameChanged);
+				parent.Closing -= new CancelEventHandler(parent_Closing);
 			}
 		}
 
@@ -1048,12 +1055,13 @@ namespace Team_Timer_Office
 						if (rows.Length == 0)
 						{
 							DataRow inserted = entrantSet.Table.NewRow();
-							inserted["ID"] = command.ExecuteScalar();
 							inserted["FirstName"] = row["First"];
 							inserted["LastName"] = row["Last"];
 							inserted["Class"] = row["Sex"];
 							inserted["Grade"] = (row["CURR_YR"].ToString() == "") ? 9 : row["CURR_YR"];
 							entrantSet.Insert(inserted);
+							inserted["ID"] = command.ExecuteScalar();
+							inserted.AcceptChanges();
 						}
 					}
 					entrantSet.SelectAll();

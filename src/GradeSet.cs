@@ -152,8 +152,9 @@ namespace Team_Timer_Office {
     }
     public override DataRow[] Select(string key) {
       if (dataset.Tables[TableName] != null) {   
-        // Builds a DataTable filter with the key in quotes, so key "10" gives Grade = '10'.
-        string filter = "Grade = '"  + key     + "'";
+        // Builds a DataTable filter with the key in quotes, so key "10" gives Grade = '10'; single
+        // quotes are doubled for the filter syntax.
+        string filter = "Grade = '"  + key.Replace("'", "''")     + "'";
         return dataset.Tables[TableName].Select(filter);
       }
       // Returns null when the table has not been loaded yet.

@@ -227,8 +227,8 @@ namespace Team_Timer_Office
 							mod = SetData(ref mod , "^ADDRESS^",(string)m_sAddressArray[i]);
 						}
 						mod = SetData(ref mod ,"^DATA^" , (string)m_sDataArray[i]);
-						msg += "</TD>";
 						msg += mod;
+						msg += "</TD>";
 					}
 					msg+="</TR>";
 				}
@@ -248,7 +248,7 @@ namespace Team_Timer_Office
 					// Fixed rows use the header cell style, and DrawCell is passed row 0 for each
 					// of them, so every header cell gets a solid top border.
 					for( i=0 ; i < m_iFixedRow ; i++){
-						msg = "<TR>";
+						msg += "<TR>";
 						for( j=0 ; j < m_iColumn ; j ++) {
 							mod = m_sStyHeader;
 							mod = SetData( ref mod , "^DATA^" , (string)m_sHeaderArray[i*m_iColumn + j]);
@@ -340,11 +340,12 @@ namespace Team_Timer_Office
 				buf=  sr.ReadToEnd();
 				// Enum names print as text, so HTML_TABLE_GRAY looks for '[HTML_TABLE_GRAY]'. The
 				// first [TABLE] after it starts the block and the first [END] after that ends it,
-				// and the added 5 takes the [END] marker in.
+				// and the added 5 takes the [END] marker in. A file without the block gives false.
 				Spec = "[" + TABLE_STYLE + "]";
 
 				// find specific StyleTable
 				bufpos = buf.IndexOf(Spec);
+				if ( bufpos == -1) return false;
 				// find table style
 				bufpos = buf.IndexOf("[TABLE]" , bufpos);
 				if ( bufpos == -1) return false;
@@ -493,7 +494,7 @@ namespace Team_Timer_Office
 		/// <summary>
 		/// Returns the text between the first opening marker and the next closing marker, and an
 		/// empty result becomes '&amp;nbsp;'. For example, '[TITLE]Heat 1[TYPE]0' with '[TITLE]'
-		/// and '[' gives 'Heat 1'. If the closing marker is not found, the whole input comes back.
+		/// and '[' gives 'Heat 1'. If either marker is not found, the whole input comes back.
 		/// </summary>
 		protected string GetMidData(string msg , string first , string second)
 		{
@@ -501,6 +502,8 @@ namespace Team_Timer_Office
 			int first_pos =0;
 
 			first_pos = msg.IndexOf(first);
+			if ( first_pos == -1)
+				return msg;
 			first_pos += first.Length;
 			int second_pos  = msg.IndexOf(second,first_pos);
 			if ( first_pos == -1 || second_pos == -1)
@@ -520,6 +523,8 @@ namespace Team_Timer_Office
 			int first_pos =0;
 
 			first_pos = msg.IndexOf(first , startpoint);
+			if ( first_pos == -1)
+				return msg;
 			first_pos += first.Length;
 			int second_pos  = msg.IndexOf(second,first_pos);
 			if ( first_pos == -1 || second_pos == -1)
@@ -530,7 +535,7 @@ namespace Team_Timer_Office
 			return res;
 		}
 		/// <summary>
-		/// Returns -1 when the closing marker is missing; text that int.Parse cannot read throws a
+		/// Returns -1 when either marker is missing; text that int.Parse cannot read throws a
 		/// FormatException to the caller.
 		/// </summary>
 		protected int GetMidIntData(string msg , string first , string second)
@@ -540,6 +545,7 @@ namespace Team_Timer_Office
 			int num;
 
 			first_pos = msg.IndexOf(first);
+			if ( first_pos == -1) return -1;
 			first_pos += first.Length;
 			int second_pos  = msg.IndexOf(second,first_pos);
 			if ( first_pos == -1 || second_pos == -1) return -1;

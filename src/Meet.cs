@@ -128,9 +128,12 @@ namespace Team_Timer_Office
 			get
 			{
 				OleDbCommand Command = database.CreateCommand();
-				Command.CommandText = "update " + TableName + " set Meet = ?,Event = ?";
+				// The where clause takes the row's original pair, so only that row changes.
+				Command.CommandText = "update " + TableName + " set Meet = ?,Event = ? where Meet = ? and Event = ?";
 				Command.Parameters.Add("Meet",OleDbType.Integer,0,"Meet");
 				Command.Parameters.Add("Event",OleDbType.Integer,0,"Event");
+				Command.Parameters.Add("Original_Meet",OleDbType.Integer,0,"Meet").SourceVersion = DataRowVersion.Original;
+				Command.Parameters.Add("Original_Event",OleDbType.Integer,0,"Event").SourceVersion = DataRowVersion.Original;
 				return Command;
 			}
 		}

@@ -421,7 +421,6 @@ namespace Team_Timer_Office
 					{
 						Set.Update();
 					}
-					Set.Adapter.RowUpdated -= new OleDbRowUpdatedEventHandler(Adapter_RowUpdated);
 				}
 				LoadEvents();
 				LoadAllEvents();
@@ -434,6 +433,10 @@ namespace Team_Timer_Office
 			catch (Exception e)
 			{
 				MessageBox.Show(e.Message, "Team Timer Office");
+			}
+			finally
+			{
+				Set.Adapter.RowUpdated -= new OleDbRowUpdatedEventHandler(Adapter_RowUpdated);
 			}
 		}
 		/// <summary>
@@ -688,12 +691,13 @@ namespace Team_Timer_Office
 					if (rows.Length == 0)
 					{
 						insert = eventSet.Table.NewRow();
-						insert["ID"] = select.ExecuteScalar();
 						for (i = 1; i < row.ItemArray.Length; i++)
 						{
 							insert[i] = row[i];
 						}
 						eventSet.Insert(insert);
+						insert["ID"] = select.ExecuteScalar();
+						insert.AcceptChanges();
 					}
 				}
 				eventSet.SelectAll();
@@ -895,6 +899,7 @@ namespace Team_Timer_Office
 			if (parent != null)
 			{
 				parent.FileNameChanged -= new SeasonView.OnFileNameChanged(parent_FileNameChanged);
+				parent.Closing -= new System.ComponentModel.CancelEventHandler(parent_Closing);
 			}
 		}
 		/// <summary>

@@ -530,13 +530,14 @@ namespace Team_Timer_Office
 		{
 			if(e.ListChangedType == System.ComponentModel.ListChangedType.ItemChanged  && e.NewIndex>=0)
 			{
-				DataView table=(DataView)(currentGrid.DataSource);
+				DataView table=(DataView)sender;
 
+				// The row is found in the view's order, and by the names it had before the edit.
 				string queryString="update PTT_MEET_RESULT set  FirstName = ?, LastName = ?,FinalTime = ?,";
-				string firstName=table.Table.Rows[e.NewIndex]["FirstName"].ToString();
-				string lastName=table.Table.Rows[e.NewIndex]["LastName"].ToString();
+				string firstName=table[e.NewIndex].Row["FirstName", DataRowVersion.Original].ToString();
+				string lastName=table[e.NewIndex].Row["LastName", DataRowVersion.Original].ToString();
 
-				int lapNumber=int.Parse(table.Table.Rows[e.NewIndex]["Laps"].ToString());
+				int lapNumber=int.Parse(table[e.NewIndex]["Laps"].ToString());
 				for (int i=1; i< lapNumber;i++)
 				{
 					queryString+="Lap"+i+"=?,";
@@ -567,8 +568,8 @@ namespace Team_Timer_Office
 				object[] keyFields=new object[4];
 				keyFields[0]=meetName;
 				keyFields[1]=table.Table.TableName;
-				keyFields[2] =rowView.Row["FirstName"];
-				keyFields[3] =rowView.Row["LastName"];
+				keyFields[2] =firstName;
+				keyFields[3] =lastName;
 				viewAll.Sort="Meet ASC, Event ASC,FirstName ASC,LastName ASC";
 				int rowMatched=viewAll.Find(keyFields);
 				if (rowMatched>=0)
@@ -612,34 +613,39 @@ namespace Team_Timer_Office
 			{
 				int currentRow = currentGrid.CurrentRowIndex;
 				DataView table =(DataView)(currentGrid.DataSource);
+				if (currentRow < 0)
+					return;
 
 				object[] keyFields=new object[4];
 				keyFields[0]=meetName;
 				keyFields[1]=table.Table.TableName;
-				keyFields[2] =table.Table.Rows[currentRow]["FirstName"];
-				keyFields[3] =table.Table.Rows[currentRow]["LastName"];
+				keyFields[2] =table[currentRow]["FirstName"];
+				keyFields[3] =table[currentRow]["LastName"];
 				viewAll.Sort="Meet ASC, Event ASC,FirstName ASC,LastName ASC";
 				table.Delete(currentRow);
 				int deletedRow=viewAll.Find(keyFields);
-				viewAll.Delete(deletedRow);
-				//delete from datasource
-				OleDbCommand sqlDeleteSmallGameDetail=new OleDbCommand ("DELETE * FROM PTT_MEET_RESULT" +
-					" WHERE Meet = ?"+
-					" AND Event = ?"+
-					"AND FirstName = ?"+
-					" AND LastName = ?"
-					,PTTConnection);
-				sqlDeleteSmallGameDetail.Parameters.Add("Meet", OleDbType.VarChar,40,"Meet");
-				sqlDeleteSmallGameDetail.Parameters.Add("Event",OleDbType.VarChar,40,"Event");
-				sqlDeleteSmallGameDetail.Parameters.Add("FirstName", OleDbType.VarChar,40,"FirstName");
-				sqlDeleteSmallGameDetail.Parameters.Add("LastName", OleDbType.VarChar,40,"LastName");
-				adapter.DeleteCommand=sqlDeleteSmallGameDetail;
-				adapter.Update(meetDataSet,"Results");
-				meetDataSet.AcceptChanges();
-				currentGrid.Refresh();
-				Dirty = true;
-				if (DataSetChanged !=null)
-					DataSetChanged();
+				if (deletedRow >= 0)
+				{
+					viewAll.Delete(deletedRow);
+					//delete from datasource
+					OleDbCommand sqlDeleteSmallGameDetail=new OleDbCommand ("DELETE * FROM PTT_MEET_RESULT" +
+						" WHERE Meet = ?"+
+						" AND Event = ?"+
+						"AND FirstName = ?"+
+						" AND LastName = ?"
+						,PTTConnection);
+					sqlDeleteSmallGameDetail.Parameters.Add("Meet", OleDbType.VarChar,40,"Meet");
+					sqlDeleteSmallGameDetail.Parameters.Add("Event",OleDbType.VarChar,40,"Event");
+					sqlDeleteSmallGameDetail.Parameters.Add("FirstName", OleDbType.VarChar,40,"FirstName");
+					sqlDeleteSmallGameDetail.Parameters.Add("LastName", OleDbType.VarChar,40,"LastName");
+					adapter.DeleteCommand=sqlDeleteSmallGameDetail;
+					adapter.Update(meetDataSet,"Results");
+					meetDataSet.AcceptChanges();
+					currentGrid.Refresh();
+					Dirty = true;
+					if (DataSetChanged !=null)
+						DataSetChanged();
+				}
 			}
 			catch(System.Data.OleDb.OleDbException ex)
 			{
@@ -790,7 +796,10 @@ namespace Team_Timer_Office
 		{
 			if (this.Dirty)
 			{
+				// Yes sends the results file to the Pocket PC, as PDA Export sends a season.
 				DialogResult result = MessageBox.Show("You have made changes to Pocket Team Timer. Do you wish to update your Pocket PC ?", "Team Timer Office", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+				if (result == DialogResult.Yes && !new PocketTeamTimer().ExportFile(PTTConnection.DataSource))
+					MessageBox.Show(" File could not be copied. Check that your Pocket PC is connected", "Team Timer Office");
 			}
 		
 		}

@@ -254,7 +254,8 @@ namespace Team_Timer_Office {
 				adapter.Fill(eventTable);
 
 				// Opened by hand because ExecuteNonQuery needs an open connection, while Fill
-				// opens and closes a closed connection itself.
+				// opens and closes a closed connection itself. It is closed again when the method
+				// ends, however it ends.
 				PTTConnection.Open();
 
 				foreach (DataRow entrant in entrantTable.Rows)
@@ -283,21 +284,19 @@ namespace Team_Timer_Office {
 							// again.
 							int pos1 = ft1.IndexOf('(');
 							if(pos1 != -1)
-								ft1 = ft1.Substring(0,pos1);
+								ft1 = ft1.Substring(0,pos1).TrimEnd();
 
 							string ft2 = td.Rows[index-1]["FinalTime"].ToString();	
 							int pos2 = ft2.IndexOf('(');
 							if(pos2 != -1)
-								ft2 = ft2.Substring(0,pos2);
+								ft2 = ft2.Substring(0,pos2).TrimEnd();
 
-							ft1 = ft1.Replace(':','.');
-							ft2 = ft2.Replace(':','.');
+							float f1 = Seconds(ft1);
+							float f2 = Seconds(ft2);
 
-							float f1 = float.Parse(ft1);
-							float f2 = float.Parse(ft2);
-
-							// With ft1 "33.10" and ft2 "32.50" the result is "33.10 (00.60)".
-							string result = ft1+" "+((float)(f1-f2)).ToString(" (00.00)");
+							// With ft1 "33.10" and ft2 "32.50" the result is "33.10  (00.60)", and with
+							// ft2 "33.70" it is "33.10  (-00.60)", the sign inside the brackets.
+							string result = ft1+" "+((float)(f1-f2)).ToString(" (00.00); (-00.00)");
 
 							// The update matches entrant, event and meet, so every such row for
 							// that meet gets the same text.
@@ -322,6 +321,23 @@ namespace Team_Timer_Office {
 			{
 				MessageBox.Show(ex.Message, "Team Timer Office");     
 			} 
+			finally
+			{
+				if (PTTConnection.State == ConnectionState.Open)
+					PTTConnection.Close();
+			}
+		}
+
+		/// <summary>
+		/// A final time in seconds, such as 62.5, or in minutes and seconds, such as 1:02.5; both
+		/// give 62.5.
+		/// </summary>
+		private static float Seconds(string time)
+		{
+			int colon = time.IndexOf(':');
+			if (colon == -1)
+				return float.Parse(time);
+			return int.Parse(time.Substring(0, colon)) * 60 + float.Parse(time.Substring(colon + 1));
 		}
 
 		private void SeasonReview_Load(object sender, System.EventArgs e)

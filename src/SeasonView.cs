@@ -696,6 +696,8 @@ namespace Team_Timer_Office
 		{
 			Cursor = Cursors.WaitCursor;
 
+			// Load runs again after Save As, so any earlier subscription goes first.
+			AssistantForm.Assistant().OnTaskSelected -= new AssistantForm.TaskSelected(Assistant_OnTaskSelected);
 			AssistantForm.Assistant().OnTaskSelected += new AssistantForm.TaskSelected(Assistant_OnTaskSelected);
 
 			try
@@ -939,10 +941,17 @@ namespace Team_Timer_Office
 				{
 					PTTConnection.Close();
 
+					// A failed copy keeps the season open on its own file.
 					string newFile = saveFileDialog.FileName;
-					System.IO.File.Copy(file, newFile, true);
-
-					this.file = newFile;
+					try
+					{
+						System.IO.File.Copy(file, newFile, true);
+						this.file = newFile;
+					}
+					catch (Exception ex)
+					{
+						MessageBox.Show(ex.Message, "Team Timer Office");
+					}
 					SeasonView_Load(this, null);
 
 					if (FileNameChanged != null)
@@ -1056,10 +1065,12 @@ namespace Team_Timer_Office
 					TreeNode source = (TreeNode)e.Data.GetData("System.Windows.Forms.TreeNode");
 					Key scrKey = (Key)source.Tag;
 					Key tgtKey = (Key)target.Tag;
+					// The season and the class and grade lines under an entrant have no key.
+					bool keyed = scrKey != null && tgtKey != null;
 
-					if (scrKey.type.ToString() == "Team_Timer_Office.EventSet" && tgtKey.type.ToString() == "Team_Timer_Office.MeetSet")
+					if (keyed && scrKey.type.ToString() == "Team_Timer_Office.EventSet" && tgtKey.type.ToString() == "Team_Timer_Office.MeetSet")
 						target.Expand();
-					else if (scrKey.type.ToString() == "Team_Timer_Office.EntrantSet" && tgtKey.type.ToString() == "Team_Timer_Office.EventSet")
+					else if (keyed && scrKey.type.ToString() == "Team_Timer_Office.EntrantSet" && tgtKey.type.ToString() == "Team_Timer_Office.EventSet")
 						target.Expand(); 
 				}
 
@@ -1092,8 +1103,11 @@ namespace Team_Timer_Office
 					TreeNode source = (TreeNode)e.Data.GetData("System.Windows.Forms.TreeNode");
 					Key scrKey = (Key)source.Tag;
 					Key tgtKey = (Key)target.Tag;
+					// Only two items link: the season, the class and grade lines under an entrant
+					// and the headings have no row.
+					bool linked = scrKey != null && tgtKey != null && scrKey.keys.Count > 0 && tgtKey.keys.Count > 0;
 					
-					if (scrKey.type.ToString() == "Team_Timer_Office.EventSet" && tgtKey.type.ToString() == "Team_Timer_Office.MeetSet")
+					if (linked && scrKey.type.ToString() == "Team_Timer_Office.EventSet" && tgtKey.type.ToString() == "Team_Timer_Office.MeetSet")
 					{
 						DataRow[] meet = meetSet.Select(tgtKey.keys[0].ToString());
 						DataRow[] evnt = eventSet.Select(scrKey.keys[0].ToString());
@@ -1115,7 +1129,7 @@ namespace Team_Timer_Office
 							}
 						}
 					}
-					else if (scrKey.type.ToString() == "Team_Timer_Office.EntrantSet" && tgtKey.type.ToString() == "Team_Timer_Office.EventSet")
+					else if (linked && scrKey.type.ToString() == "Team_Timer_Office.EntrantSet" && tgtKey.type.ToString() == "Team_Timer_Office.EventSet")
 					{
 						DataRow[] evnt = eventSet.Select(tgtKey.keys[0].ToString());
 						DataRow[] entry = entrantSet.Select(scrKey.keys[0].ToString());

@@ -19,6 +19,10 @@ namespace Team_Timer_Office.Tests
 	{
 		public static MainForm Main;
 		public static string Folder;
+		/// <summary>
+		/// The answer that closes a message box or a dialog left open.
+		/// </summary>
+		public static DialogResult Reply = DialogResult.OK;
 
 		/// <summary>
 		/// One main window for every test, as the assistant belongs to the first window it is
@@ -144,8 +148,8 @@ namespace Team_Timer_Office.Tests
 
 		/// <summary>
 		/// Runs the action, handing each modal dialog that it opens to answer once the dialog
-		/// runs, and returns the text of every message box shown. A dialog that answer leaves open is closed with OK a
-		/// moment later, once it has drawn itself.
+		/// runs, and returns the text of every message box shown. A dialog that answer leaves open is closed with Reply
+		/// a moment later, once it has drawn itself.
 		/// </summary>
 		public static List<string> Dialogs(Action action, Action<Form> answer)
 		{
@@ -165,7 +169,7 @@ namespace Team_Timer_Office.Tests
 					if (seen.Contains(form))
 					{
 						if (form.Visible && form.DialogResult == DialogResult.None)
-							form.DialogResult = DialogResult.OK;
+							form.DialogResult = Reply;
 						continue;
 					}
 					seen.Add(form);

@@ -144,10 +144,16 @@ namespace Team_Timer_Office.Tests
 			return pages;
 		}
 
+		private static DataGrid Grid(Form report, int index)
+		{
+			return (DataGrid)((System.Collections.ArrayList)Helper.Field(report, "eventTables"))[index];
+		}
+
 		[Test]
 		public void PrintAfterPrintPreviewPrintsTheGridsText()
 		{
 			Form report = Report(typeof(MeetReport), "Spring");
+			((DataView)Grid(report, 0).DataSource).Sort = "FinalTime DESC";
 			int before = Printed().Length;
 			Assert.Greater(Pages(report, "menuItem4_Click"), 0);
 			Assert.Greater(Pages(report, "menuItemPrint_Click"), 0);
@@ -156,6 +162,42 @@ namespace Team_Timer_Office.Tests
 			string text = Run("pdftotext", "\"" + printed[before] + "\" -");
 			foreach (string expected in new string[] {"Spring Pool 3/1/2026", "Freestyle 400", "FinalTime", "61.20", "65.00"})
 				StringAssert.Contains(expected, text);
+			Assert.Less(text.IndexOf("65.00"), text.IndexOf("61.20"), "rows in the grid's sort order");
+		}
+
+		/// <summary>
+		/// With a title font far larger than the grid's, every page still ends above its bottom
+		/// margin: no dark pixel of a drawn page lies below it.
+		/// </summary>
+		[Test]
+		public void PrintedRowsStayAboveTheBottomMargin()
+		{
+			string rows = "";
+			for (int i = 0; i < 90; i++)
+				rows += "INSERT INTO PTT_MEET_RESULT (Meet,Location,Date,Event,Laps,FirstName,LastName,FinalTime,Lap1) VALUES ('Autumn','Bay','9/1/2026','Fly 50',1,'N" + i + "','Row','" + (30 + i) + ".00','1');";
+			Helper.Execute(file, rows);
+			Helper.Call(review, "SeasonReview_DataSetChanged");
+			Form report = Report(typeof(MeetReport), "Autumn");
+			((Label)Helper.Field(report, "labelMeet")).Font = new System.Drawing.Font("Tahoma", 40);
+			Pages(report, "menuItem4_Click");
+			PrintDocument document = (PrintDocument)Helper.Field(Helper.Field(report, "printer"), "document");
+			PreviewPrintController preview = new PreviewPrintController();
+			document.PrintController = preview;
+			document.Print();
+			PreviewPageInfo[] pages = preview.GetPreviewPageInfo();
+			Assert.Greater(pages.Length, 1);
+			int dark = 0;
+			foreach (PreviewPageInfo page in pages)
+			{
+				System.Drawing.Bitmap image = new System.Drawing.Bitmap(page.Image);
+				int height = document.DefaultPageSettings.PaperSize.Height;
+				int bottom = image.Height * (height - document.DefaultPageSettings.Margins.Bottom) / height;
+				for (int y = bottom + 2; y < image.Height; y++)
+					for (int x = 0; x < image.Width; x++)
+						if (image.GetPixel(x, y).GetBrightness() < 0.5f)
+							dark++;
+			}
+			Assert.AreEqual(0, dark);
 		}
 
 		[Test]
@@ -197,6 +239,17 @@ namespace Team_Timer_Office.Tests
 			Edit(report, "FinalTime", "60.90");
 			Delete(report);
 			CollectionAssert.AreEqual(new string[] {"Spring|Bob|65.00", "Summer|Ann|80.50"}, Helper.Rows(file, "select Meet,FirstName,FinalTime from PTT_MEET_RESULT"));
+			Helper.Execute(file, "INSERT INTO PTT_MEET_RESULT (Meet,Location,Date,Event,Laps,FirstName,LastName,FinalTime,Lap1,Lap2) VALUES ('Spring','Pool','3/1/2026','Freestyle 400',2,'Cy','Fox','70.00','35.00','35.00');");
+			Helper.Dialogs(delegate { report.Close(); });
+			Helper.Call(review, "SeasonReview_DataSetChanged");
+			report = Report(typeof(MeetReport), "Spring");
+			// Sorted slowest first, the grid's first row is Cy's, the table's second; a renamed
+			// entrant is found by the name the row had.
+			((DataView)Grid(report, 0).DataSource).Sort = "FinalTime DESC";
+			Edit(report, "FirstName", "Di");
+			CollectionAssert.AreEqual(new string[] {"Spring|Bob|65.00", "Summer|Ann|80.50", "Spring|Di|70.00"}, Helper.Rows(file, "select Meet,FirstName,FinalTime from PTT_MEET_RESULT"));
+			Delete(report);
+			CollectionAssert.AreEqual(new string[] {"Spring|Bob|65.00", "Summer|Ann|80.50"}, Helper.Rows(file, "select Meet,FirstName,FinalTime from PTT_MEET_RESULT"));
 			List<string> messages = Helper.Dialogs(delegate { report.Close(); });
 			CollectionAssert.AreEqual(new string[] {"You have made changes to Pocket Team Timer. Do you wish to update your Pocket PC ?"}, messages);
 		}
@@ -215,6 +268,28 @@ namespace Team_Timer_Office.Tests
 			Form report = Report(typeof(EntrantReport), "Spring", "Freestyle 400", "Ann Lee");
 			Edit(report, "FinalTime", "60.90");
 			CollectionAssert.AreEqual(new string[] {"60.90", "65.00", "80.50"}, Helper.Rows(file, "select FinalTime from PTT_MEET_RESULT"));
+			// The edit of the first grid ends with the pointer over the second, and renames the event.
+			Helper.Call(report, "eventTable_MouseEnter", Grid(report, 1), EventArgs.Empty);
+			DataRowView row = ((DataView)Grid(report, 0).DataSource)[0];
+			row.BeginEdit();
+			row["Event"] = "Free 400";
+			row["FinalTime"] = "60.80";
+			row.EndEdit();
+			CollectionAssert.AreEqual(new string[] {"Free 400|60.80", "Freestyle 400|65.00", "Backstroke 100|80.50"}, Helper.Rows(file, "select Event,FinalTime from PTT_MEET_RESULT"));
+			// Yes to the closing question sends the results file to the Pocket PC.
+			SeasonTests.Device("");
+			string copy = Path.Combine(Environment.GetEnvironmentVariable("PTT_DEVICE"), "My Documents/PTT/PTT.mdb");
+			Helper.Reply = DialogResult.Yes;
+			try
+			{
+				Helper.Dialogs(delegate { report.Close(); });
+			}
+			finally
+			{
+				Helper.Reply = DialogResult.OK;
+				SeasonTests.Device(null);
+			}
+			CollectionAssert.AreEqual(File.ReadAllBytes(file), File.ReadAllBytes(copy));
 		}
 
 		[Test]
@@ -285,6 +360,44 @@ namespace Team_Timer_Office.Tests
 			Form report = Helper.Child(typeof(EntrantReport2));
 			CollectionAssert.AreEqual(new string[] {"Freestyle 400", "Spring|Pool|3/1/2026|2|61.20", "Summer|Lake|6/1/2026|2|60.00", "Backstroke 100", "Summer|Lake|6/1/2026|1|80.50"}, Grids(report));
 			StringAssert.StartsWith("Meet,Location,Date,Laps,FinalTime\nSpring,Pool,3/1/2026,2,61.20\nSummer,Lake,6/1/2026,2,60.00\nMeet,", Export(report, "Ann Lee")[2]);
+			// Sorted by meet, last first, the grid's first row is Summer's.
+			((DataView)Grid(report, 0).DataSource).Sort = "Meet DESC";
+			Delete(report);
+			CollectionAssert.AreEqual(new string[] {"Spring|Freestyle 400", "Summer|Backstroke 100"}, Helper.Rows(file, "select Meet,Event from PTT_MEET_RESULT where FirstName = 'Ann'"));
+		}
+
+		[Test]
+		public void CalculateStatisticsReadsMinutesAndClosesTheFile()
+		{
+			Helper.Execute(file, "UPDATE PTT_MEET_RESULT SET FinalTime = '1:20.50' WHERE Meet = 'Summer';" +
+				"INSERT INTO PTT_MEET_RESULT (Meet,Location,Date,Event,Laps,FirstName,LastName,FinalTime) VALUES ('Winter','Pool','9/1/2026','Backstroke 100',1,'Ann','Lee','1:19.00');");
+			Helper.Call(review, "CalculateStatistics");
+			Helper.Call(review, "CalculateStatistics");
+			CollectionAssert.AreEqual(new string[] {"Summer|1:20.50", "Winter|1:19.00  (-01.50)"}, Helper.Rows(file, "select Meet,FinalTime from PTT_MEET_RESULT where Event = 'Backstroke 100'"));
+		}
+
+		[Test]
+		public void HtmlTablesKeepEveryHeaderRowAndCell()
+		{
+			HtmlTable table = new HtmlTable("Heats");
+			table.m_iColumn = 2;
+			table.m_iRow = 3;
+			table.m_iFixedRow = 2;
+			table.m_sHeaderArray.AddRange(new string[] {"Lane", "Time", "Heat", "One"});
+			table.m_sDataArray.AddRange(new string[] {"1", "52.3"});
+			table.MakeHtmlTable();
+			foreach (string cell in new string[] {"<b>Lane</b>", "<b>One</b>", ">52.3</TD>"})
+				StringAssert.Contains(cell, table.m_sTableContent);
+			// A type without a block in the style file keeps the styles it had.
+			table.m_iTableType = HtmlTable.Type.HTML_TABLE_WHITE;
+			table.MakeHtmlTable();
+			StringAssert.Contains("<b>Lane</b>", table.m_sTableContent);
+			table.m_sStyleFileName = Path.Combine(Helper.Folder, "bitmap.dat");
+			File.WriteAllText(table.m_sStyleFileName, "[HTML_TABLE_BITMAP][TABLE]<table>^BODY^</table>[HEADER]<b>^DATA^</b>[DATA]<a href=\"^ADDRESS^\">^DATA^</a>[END]");
+			table.m_iTableType = HtmlTable.Type.HTML_TABLE_BITMAP;
+			table.m_sAddressArray.AddRange(new string[] {"a.html", "none"});
+			table.MakeHtmlTable();
+			StringAssert.Contains("<TR><TD><a href=\"a.html\">1</a></TD><TD>52.3</TD></TR>", table.m_sTableContent);
 		}
 
 		[Test]

@@ -208,9 +208,12 @@ namespace Team_Timer_Office.Tests
 				Assert.AreEqual(item[1], ((Control)Helper.Field(form, "comboBoxType")).Text);
 				Type(form, "comboBoxType", item[2]);
 				Helper.Click(form, "buttonUpdate_Click");
+				// A second Apply edits the renamed row.
+				Type(form, "comboBoxType", item[2] + "1");
+				Helper.Click(form, "buttonUpdate_Click");
 				form.Close();
-				CollectionAssert.AreEqual(new string[] {item[2]}, Helper.Rows(file, "select " + item[0] + " from PTT_" + item[0]));
-				Assert.IsNotNull(Node(item[0], item[2]));
+				CollectionAssert.AreEqual(new string[] {item[2] + "1"}, Helper.Rows(file, "select " + item[0] + " from PTT_" + item[0]));
+				Assert.IsNotNull(Node(item[0], item[2] + "1"));
 			}
 		}
 
@@ -280,6 +283,86 @@ namespace Team_Timer_Office.Tests
 			Assert.IsNotNull(Node("Entrants", "Bob Ray"));
 			CollectionAssert.AreEqual(new string[] {"1|1", "1|2"}, Helper.Rows(file, "select Meet,Event from PTT_MEET_EVENT order by Event"));
 			CollectionAssert.AreEqual(new string[] {"1|1", "2|2"}, Helper.Rows(file, "select Event,Entry from PTT_EVENT_ENTRIES_RANK order by Event"));
+		}
+
+		[Test]
+		public void DragOverOrOntoHeadingsAndUntaggedLinesLinksNothing()
+		{
+			Tree.ExpandAll();
+			TreeNode[][] drags = {
+				new TreeNode[] {Node("Events"), Node("Meets", "Spring")},
+				new TreeNode[] {Node("Entrants", "Ann Lee"), Node("Events")},
+				new TreeNode[] {Node("Entrants", "Ann Lee", "MIXED Class"), Node("Events", "Freestyle 400")},
+				new TreeNode[] {Node("Entrants", "Ann Lee"), Node("Entrants", "Ann Lee", "Grade 9")},
+				new TreeNode[] {Node("Events", "Freestyle 400"), Tree.Nodes[0]}};
+			foreach (TreeNode[] drag in drags)
+			{
+				Drag(drag[0], drag[1]);
+				System.Drawing.Point point = Tree.PointToScreen(new System.Drawing.Point(drag[1].Bounds.X + 2, drag[1].Bounds.Y + 2));
+				drag[1].Collapse();
+				Helper.Call(view, "SeasonTree_DragOver", Tree, new DragEventArgs(new DataObject("System.Windows.Forms.TreeNode", drag[0]), 0, point.X, point.Y, DragDropEffects.Copy, DragDropEffects.Copy));
+			}
+			CollectionAssert.AreEqual(new string[] {"1|1"}, Helper.Rows(file, "select Meet,Event from PTT_MEET_EVENT"));
+			CollectionAssert.AreEqual(new string[] {"1|1"}, Helper.Rows(file, "select Event,Entry from PTT_EVENT_ENTRIES_RANK"));
+		}
+
+		/// <summary>
+		/// A link's update command changes that link alone.
+		/// </summary>
+		[Test]
+		public void LinkUpdatesChangeOnlyTheirRow()
+		{
+			Helper.Execute(file, "INSERT INTO PTT_MEET_EVENT (Meet,Event) VALUES (1,2);INSERT INTO PTT_EVENT_ENTRIES_RANK (Event,Entry,Rank) VALUES (1,2,1);");
+			TeamTimerSet meets = (TeamTimerSet)Helper.Field(view, "meetSet");
+			MeetEventSet meetEvents = new MeetEventSet(meets.Connection);
+			meetEvents.SelectAll();
+			meetEvents.Select("1", "2")[0]["Meet"] = 3;
+			meetEvents.Update();
+			EventEntrantSet eventEntrants = new EventEntrantSet(meets.Connection);
+			eventEntrants.SelectAll();
+			eventEntrants.Select("1", "2")[0]["Rank"] = 5;
+			eventEntrants.Update();
+			CollectionAssert.AreEqual(new string[] {"1|1", "3|2"}, Helper.Rows(file, "select Meet,Event from PTT_MEET_EVENT"));
+			CollectionAssert.AreEqual(new string[] {"1|1|0", "1|2|5"}, Helper.Rows(file, "select Event,Entry,Rank from PTT_EVENT_ENTRIES_RANK"));
+		}
+
+		[Test]
+		public void FormsMadeWithoutASeasonViewWork()
+		{
+			TeamTimerSet events = (TeamTimerSet)Helper.Field(view, "eventSet");
+			EventForm form = new EventForm(events, new ArrayList());
+			form.MdiParent = Helper.Main;
+			form.Show();
+			Type(form, "textBoxName", "Medley");
+			CollectionAssert.IsEmpty(Helper.Dialogs(delegate { Helper.Click(form, "buttonApply_Click"); }));
+			CollectionAssert.AreEqual(new string[] {"Freestyle", "Medley"}, Helper.Rows(file, "select Name from PTT_EVENT"));
+			Helper.Dialogs(delegate { Helper.Click(form, "buttonNewEntrant_Click"); });
+			DataSet data = new DataSet();
+			EntrantForm entrant = new EntrantForm(ref data, events.Connection, new ArrayList(new string[] {"1"}));
+			entrant.MdiParent = Helper.Main;
+			entrant.Show();
+			Assert.AreEqual("Ann", ((Control)Helper.Field(entrant, "textBoxFirstName")).Text);
+			Assert.AreEqual("MIXED", ((Control)Helper.Field(entrant, "comboBoxClass")).Text);
+		}
+
+		[Test]
+		public void FormsClosedBeforeTheirSeasonLeaveIt()
+		{
+			foreach (string[] path in new string[][] {new string[] {"Meets", "Spring"}, new string[] {"Events", "Freestyle 400"}, new string[] {"Entrants", "Ann Lee"}, new string[] {"Class", "MIXED"}})
+			{
+				Tree.SelectedNode = Node(path);
+				Helper.Click(view, "SeasonTree_DoubleClick");
+			}
+			foreach (Form child in Helper.Main.MdiChildren)
+			{
+				if (!(child is SeasonView) && !(child is AssistantForm))
+					child.Close();
+			}
+			// The season's Closing then holds its own handler alone.
+			object key = typeof(Form).GetField("ClosingEvent", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
+			System.ComponentModel.EventHandlerList events = (System.ComponentModel.EventHandlerList)typeof(System.ComponentModel.Component).GetProperty("Events", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(view, null);
+			Assert.AreEqual(1, events[key].GetInvocationList().Length);
+			CollectionAssert.IsEmpty(Helper.Dialogs(delegate { view.Close(); }));
 		}
 	
 		private const string Backstroke = "INSERT INTO PTT_EVENT (Meet,Name,Length,Laps,SubSecond,Lockout,Class,Font,FontSize,FontWeight,FontItalic,FontUnderline)" +

@@ -152,17 +152,32 @@ namespace Team_Timer_Office.Tests
 			StringAssert.EndsWith("help.chm::/Schedule a MEET.html>Topic\n", shown);
 			Assert.IsFalse(visible);
 			Assert.AreEqual("", hidden);
+			// Closed as a child window, it is hidden too, and stays the one whose help opens.
+			assistant.Close();
+			Application.DoEvents();
+			bool disposed = assistant.IsDisposed;
+			visible = assistant.Visible;
+			string contents = Output(delegate { Helper.Click(Helper.Main, "menuItemContents_Click"); });
+			AssistantForm.Active = true;
+			assistant.Show();
+			Assert.IsFalse(disposed);
+			Assert.IsFalse(visible);
+			Assert.AreSame(assistant, AssistantForm.Assistant());
+			StringAssert.Contains("contents of", contents);
 		}
 
 		[Test]
 		public void HelpContentsAndIndex()
 		{
+			AssistantForm assistant = AssistantForm.Assistant();
 			string output = Output(delegate
 			{
 				Helper.Click(Helper.Main, "menuItemContents_Click");
 				Helper.Click(Helper.Main, "menuItemIndex_Click");
+				// The help key's request to the assistant.
+				Helper.Call(assistant, "WndProc", Message.Create(assistant.Handle, 83, IntPtr.Zero, IntPtr.Zero));
 			});
-			StringAssert.IsMatch("^HTML Help: contents of .*mainhelp.chm\nHTML Help: index of .*mainhelp.chm\n$", output);
+			StringAssert.IsMatch("^HTML Help: contents of .*mainhelp.chm\nHTML Help: index of .*mainhelp.chm\nHTML Help: contents of .*mainhelp.chm\n$", output);
 		}
 	}
 }

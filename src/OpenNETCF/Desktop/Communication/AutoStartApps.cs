@@ -16,15 +16,17 @@ namespace OpenNETCF.Desktop.Communication
 
 		/// <summary>
 		/// Loads the data of every value under the key as a path. Any exception, such as a missing
-		/// key, is swallowed and leaves the list holding whatever was read before it.
+		/// key, is swallowed and leaves the list holding whatever was read before it; the key is
+		/// closed either way.
 		/// </summary>
 		internal AutoStartApps(string RegKey)
 		{
 			m_key = RegKey;
 			string [] Values=null;
+			RegistryKey myReg = null;
 			try 
 			{
-				RegistryKey myReg = Registry.LocalMachine.OpenSubKey(m_key);
+				myReg = Registry.LocalMachine.OpenSubKey(m_key);
 				Values = new string[myReg.ValueCount];
 
 				string [] myNames = myReg.GetValueNames();
@@ -32,10 +34,14 @@ namespace OpenNETCF.Desktop.Communication
 				{
 					List.Add((string) myReg.GetValue(myNames[i]));
 				}
-				myReg.Close();
 			}
 			catch(Exception ex)
 			{}
+			finally
+			{
+				if (myReg != null)
+					myReg.Close();
+			}
 		}
 
 		public void Add(string AppPath)
@@ -49,7 +55,7 @@ namespace OpenNETCF.Desktop.Communication
 
 		/// <summary>
 		/// Deletes only the first registry value whose data matches case-insensitively, then
-		/// removes the path from the list.
+		/// removes that value's path, as stored, from the list.
 		/// </summary>
 		public void Remove(string AppPath)
 		{
@@ -59,6 +65,7 @@ namespace OpenNETCF.Desktop.Communication
 			{
 				if (string.Compare((string) myReg.GetValue(Names[i]), AppPath, true) == 0)
 				{
+					AppPath = (string) myReg.GetValue(Names[i]);
 					myReg.DeleteValue(Names[i], false);
 					break;
 				}
