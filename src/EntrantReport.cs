@@ -569,7 +569,8 @@ namespace Team_Timer_Office
             {
                 int rowIndex = currentGrid.CurrentRowIndex;
                 DataView tableView = (DataView)currentGrid.DataSource;
-                if (rowIndex < 0)
+                // An emptied grid keeps a current row that is no longer there.
+                if (rowIndex < 0 || rowIndex >= tableView.Count)
                     return;
 
                 //set variable to check against the viewAll Dataview - needed to delete thecorresponding row on this datagrid

@@ -623,7 +623,8 @@ namespace Team_Timer_Office
 			{
 				int i = currentGrid.CurrentRowIndex;
 				DataView view = (DataView)currentGrid.DataSource;
-				if (i < 0)
+				// An emptied grid keeps a current row that is no longer there.
+				if (i < 0 || i >= view.Count)
 					return;
 
 				//make the keys

@@ -613,7 +613,8 @@ namespace Team_Timer_Office
 			{
 				int currentRow = currentGrid.CurrentRowIndex;
 				DataView table =(DataView)(currentGrid.DataSource);
-				if (currentRow < 0)
+				// An emptied grid keeps a current row that is no longer there.
+				if (currentRow < 0 || currentRow >= table.Count)
 					return;
 
 				object[] keyFields=new object[4];

@@ -276,6 +276,13 @@ namespace Team_Timer_Office.Tests
 			row["FinalTime"] = "60.80";
 			row.EndEdit();
 			CollectionAssert.AreEqual(new string[] {"Free 400|60.80", "Freestyle 400|65.00", "Backstroke 100|80.50"}, Helper.Rows(file, "select Event,FinalTime from PTT_MEET_RESULT"));
+			// Delete on the grid it emptied does nothing more.
+			for (int i = 0; i < 2; i++)
+			{
+				Helper.Call(report, "eventTable_MouseEnter", Grid(report, 1), EventArgs.Empty);
+				Helper.Click(report, "menuItemDelete_Click");
+			}
+			CollectionAssert.AreEqual(new string[] {"Free 400|60.80", "Freestyle 400|65.00"}, Helper.Rows(file, "select Event,FinalTime from PTT_MEET_RESULT"));
 			// Yes to the closing question sends the results file to the Pocket PC.
 			SeasonTests.Device("");
 			string copy = Path.Combine(Environment.GetEnvironmentVariable("PTT_DEVICE"), "My Documents/PTT/PTT.mdb");

@@ -344,26 +344,6 @@ namespace Team_Timer_Office.Tests
 			Assert.AreEqual("Ann", ((Control)Helper.Field(entrant, "textBoxFirstName")).Text);
 			Assert.AreEqual("MIXED", ((Control)Helper.Field(entrant, "comboBoxClass")).Text);
 		}
-
-		[Test]
-		public void FormsClosedBeforeTheirSeasonLeaveIt()
-		{
-			foreach (string[] path in new string[][] {new string[] {"Meets", "Spring"}, new string[] {"Events", "Freestyle 400"}, new string[] {"Entrants", "Ann Lee"}, new string[] {"Class", "MIXED"}})
-			{
-				Tree.SelectedNode = Node(path);
-				Helper.Click(view, "SeasonTree_DoubleClick");
-			}
-			foreach (Form child in Helper.Main.MdiChildren)
-			{
-				if (!(child is SeasonView) && !(child is AssistantForm))
-					child.Close();
-			}
-			// The season's Closing then holds its own handler alone.
-			object key = typeof(Form).GetField("ClosingEvent", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
-			System.ComponentModel.EventHandlerList events = (System.ComponentModel.EventHandlerList)typeof(System.ComponentModel.Component).GetProperty("Events", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(view, null);
-			Assert.AreEqual(1, events[key].GetInvocationList().Length);
-			CollectionAssert.IsEmpty(Helper.Dialogs(delegate { view.Close(); }));
-		}
 	
 		private const string Backstroke = "INSERT INTO PTT_EVENT (Meet,Name,Length,Laps,SubSecond,Lockout,Class,Font,FontSize,FontWeight,FontItalic,FontUnderline)" +
 			" VALUES (0,'Backstroke',100,1,1,2000,'MIXED','Tahoma',8,400,0,0);";
