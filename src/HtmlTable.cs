@@ -506,7 +506,7 @@ namespace Team_Timer_Office
 				return msg;
 			first_pos += first.Length;
 			int second_pos  = msg.IndexOf(second,first_pos);
-			if ( first_pos == -1 || second_pos == -1)
+			if ( second_pos == -1)
 				return msg;
 			res = msg.Substring(first_pos , second_pos - first_pos);
 			res.Trim();
@@ -527,7 +527,7 @@ namespace Team_Timer_Office
 				return msg;
 			first_pos += first.Length;
 			int second_pos  = msg.IndexOf(second,first_pos);
-			if ( first_pos == -1 || second_pos == -1)
+			if ( second_pos == -1)
 				return msg;
 			res = msg.Substring(first_pos , second_pos - first_pos);
 			res.Trim();
@@ -548,7 +548,7 @@ namespace Team_Timer_Office
 			if ( first_pos == -1) return -1;
 			first_pos += first.Length;
 			int second_pos  = msg.IndexOf(second,first_pos);
-			if ( first_pos == -1 || second_pos == -1) return -1;
+			if ( second_pos == -1) return -1;
 			res = msg.Substring(first_pos , second_pos - first_pos);
 			res.Trim();
 			num = int.Parse(res);

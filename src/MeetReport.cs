@@ -625,28 +625,27 @@ namespace Team_Timer_Office
 				viewAll.Sort="Meet ASC, Event ASC,FirstName ASC,LastName ASC";
 				table.Delete(currentRow);
 				int deletedRow=viewAll.Find(keyFields);
-				if (deletedRow >= 0)
-				{
-					viewAll.Delete(deletedRow);
-					//delete from datasource
-					OleDbCommand sqlDeleteSmallGameDetail=new OleDbCommand ("DELETE * FROM PTT_MEET_RESULT" +
-						" WHERE Meet = ?"+
-						" AND Event = ?"+
-						"AND FirstName = ?"+
-						" AND LastName = ?"
-						,PTTConnection);
-					sqlDeleteSmallGameDetail.Parameters.Add("Meet", OleDbType.VarChar,40,"Meet");
-					sqlDeleteSmallGameDetail.Parameters.Add("Event",OleDbType.VarChar,40,"Event");
-					sqlDeleteSmallGameDetail.Parameters.Add("FirstName", OleDbType.VarChar,40,"FirstName");
-					sqlDeleteSmallGameDetail.Parameters.Add("LastName", OleDbType.VarChar,40,"LastName");
-					adapter.DeleteCommand=sqlDeleteSmallGameDetail;
-					adapter.Update(meetDataSet,"Results");
-					meetDataSet.AcceptChanges();
-					currentGrid.Refresh();
-					Dirty = true;
-					if (DataSetChanged !=null)
-						DataSetChanged();
-				}
+				if (deletedRow < 0)
+					return;
+				viewAll.Delete(deletedRow);
+				//delete from datasource
+				OleDbCommand sqlDeleteSmallGameDetail=new OleDbCommand ("DELETE * FROM PTT_MEET_RESULT" +
+					" WHERE Meet = ?"+
+					" AND Event = ?"+
+					"AND FirstName = ?"+
+					" AND LastName = ?"
+					,PTTConnection);
+				sqlDeleteSmallGameDetail.Parameters.Add("Meet", OleDbType.VarChar,40,"Meet");
+				sqlDeleteSmallGameDetail.Parameters.Add("Event",OleDbType.VarChar,40,"Event");
+				sqlDeleteSmallGameDetail.Parameters.Add("FirstName", OleDbType.VarChar,40,"FirstName");
+				sqlDeleteSmallGameDetail.Parameters.Add("LastName", OleDbType.VarChar,40,"LastName");
+				adapter.DeleteCommand=sqlDeleteSmallGameDetail;
+				adapter.Update(meetDataSet,"Results");
+				meetDataSet.AcceptChanges();
+				currentGrid.Refresh();
+				Dirty = true;
+				if (DataSetChanged !=null)
+					DataSetChanged();
 			}
 			catch(System.Data.OleDb.OleDbException ex)
 			{
