@@ -509,7 +509,7 @@ namespace Team_Timer_Office
 			if ( second_pos == -1)
 				return msg;
 			res = msg.Substring(first_pos , second_pos - first_pos);
-			res.Trim();
+			res = res.Trim();
 			if ( res == "") res = "&nbsp;";
 			return res;
 		}
@@ -530,7 +530,7 @@ namespace Team_Timer_Office
 			if ( second_pos == -1)
 				return msg;
 			res = msg.Substring(first_pos , second_pos - first_pos);
-			res.Trim();
+			res = res.Trim();
 			if ( res == "") res = "&nbsp;";
 			return res;
 		}
@@ -550,7 +550,7 @@ namespace Team_Timer_Office
 			int second_pos  = msg.IndexOf(second,first_pos);
 			if ( second_pos == -1) return -1;
 			res = msg.Substring(first_pos , second_pos - first_pos);
-			res.Trim();
+			res = res.Trim();
 			num = int.Parse(res);
 			return num;
 		}

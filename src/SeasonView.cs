@@ -1309,7 +1309,12 @@ namespace Team_Timer_Office
 
 		private void SeasonTree_BeforeCollapse(object sender, System.Windows.Forms.TreeViewCancelEventArgs e)
 		{
-			e.Node.ImageIndex = 4; 
+			// A collapsed node takes back the icon of its own type; the season and the headings keep the folder.
+			Key key = e.Node.Tag as Key;
+			if (key == null || key.keys.Count == 0)
+				e.Node.ImageIndex = 5;
+			else
+				e.Node.ImageIndex = Array.IndexOf(new Type[] {typeof(MeetSet), typeof(EventSet), typeof(EntrantSet), typeof(ClassSet), typeof(GradeSet)}, key.type);
 		}
 	}
 }
