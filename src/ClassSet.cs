@@ -131,9 +131,9 @@ namespace Team_Timer_Office
 				dataset.Tables[TableName].Rows.Clear();
 			}
 
-			string columns = "select * from " + TableName + " ORDER BY Class ASC" ; 
+			string sql = "select * from " + TableName + " ORDER BY Class ASC" ; 
 	
-			adapter.SelectCommand = new OleDbCommand(columns, database);
+			adapter.SelectCommand = new OleDbCommand(sql, database);
 			adapter.Fill(dataset, TableName);
 	
 			return dataset.Tables[TableName];

@@ -324,8 +324,8 @@ namespace Team_Timer_Office
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
             this.Text = "EntrantReport";
             this.WindowState = System.Windows.Forms.FormWindowState.Maximized;
-            this.Closing += new System.ComponentModel.CancelEventHandler(this.MeetReport_Closing);
-            this.SizeChanged += new System.EventHandler(this.MeetReport_SizeChanged);
+            this.Closing += new System.ComponentModel.CancelEventHandler(this.EntrantReport_Closing);
+            this.SizeChanged += new System.EventHandler(this.EntrantReport_SizeChanged);
             this.Load += new System.EventHandler(this.EntrantReport_Load);
             this.panelLabels.ResumeLayout(false);
             ((System.ComponentModel.ISupportInitialize)(this.eventTable)).EndInit();
@@ -434,11 +434,11 @@ namespace Team_Timer_Office
             ArrayList keys = new ArrayList();
             keys.Add(this.firstName);
             keys.Add(this.lastName);
-            EntrantReport2 view3 = new EntrantReport2(this.PTTConnection, keys);
+            EntrantReport2 report = new EntrantReport2(this.PTTConnection, keys);
             
-            view3.DataSetChanged += new EntrantReport2.OnUpdate(form_DataSetChanged);
-            view3.MdiParent = this.MdiParent;
-            view3.Show();
+            report.DataSetChanged += new EntrantReport2.OnUpdate(form_DataSetChanged);
+            report.MdiParent = this.MdiParent;
+            report.Show();
 		}
        
 
@@ -454,7 +454,7 @@ namespace Team_Timer_Office
 		}
 
 		//when window is resized reposition datagrids
-		private void MeetReport_SizeChanged(object sender, System.EventArgs e)
+		private void EntrantReport_SizeChanged(object sender, System.EventArgs e)
 		{
 			SuspendLayout();
 			for(int i=1;i<eventTables.Count;i++)
@@ -550,9 +550,9 @@ namespace Team_Timer_Office
                         if (DataSetChanged != null)
                             DataSetChanged();
                     }
-                    catch (OleDbException oleDbsqlQuery2)
+                    catch (OleDbException ex)
                     {
-                        MessageBox.Show(oleDbsqlQuery2.Message, "Team Timer Office");
+                        MessageBox.Show(ex.Message, "Team Timer Office");
                     }
                     catch (Exception currentException)
                     {
@@ -732,7 +732,7 @@ namespace Team_Timer_Office
         }
 
         //asks about updating the Pocket PC if changes have been made to entrants details
-        private void MeetReport_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+        private void EntrantReport_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
                 if (Dirty == true)
                 {

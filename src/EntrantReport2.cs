@@ -350,8 +350,8 @@ namespace Team_Timer_Office
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
 			this.Text = "EntrantReport";
 			this.WindowState = System.Windows.Forms.FormWindowState.Maximized;
-			this.Closing += new System.ComponentModel.CancelEventHandler(this.MeetReport_Closing);
-			this.SizeChanged += new System.EventHandler(this.MeetReport_SizeChanged);
+			this.Closing += new System.ComponentModel.CancelEventHandler(this.EntrantReport2_Closing);
+			this.SizeChanged += new System.EventHandler(this.EntrantReport2_SizeChanged);
 			this.Load += new System.EventHandler(this.EntrantReport2_Load);
 			this.panelLabels.ResumeLayout(false);
 			((System.ComponentModel.ISupportInitialize)(this.eventTable)).EndInit();
@@ -495,7 +495,7 @@ namespace Team_Timer_Office
 			}
 		}
 
-		private void MeetReport_SizeChanged(object sender, System.EventArgs e)
+		private void EntrantReport2_SizeChanged(object sender, System.EventArgs e)
 		{
 			SuspendLayout();
 
@@ -827,7 +827,7 @@ namespace Team_Timer_Office
 			Dirty = false;
 		}
 
-		private void MeetReport_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+		private void EntrantReport2_Closing(object sender, System.ComponentModel.CancelEventArgs e)
 		{
 			// Yes sends the results file to the Pocket PC, as PDA Export sends a season.
 			if(dirty == true && MessageBox.Show("You have made changes to Pocket Team Timer. Do you wish to update your Pocket PC ?","Team Timer Office",MessageBoxButtons.YesNo,MessageBoxIcon.Warning) == DialogResult.Yes

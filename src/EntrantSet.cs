@@ -111,9 +111,9 @@ namespace Team_Timer_Office
 		}
 		public override string[] Key(DataRow row)
 		{
-			string[] s = new string[1];
-			s[0] = row["ID"].ToString();
-			return s;
+			string[] result = new string[1];
+			result[0] = row["ID"].ToString();
+			return result;
 		}
 		public override string TableName
 		{
@@ -139,8 +139,8 @@ namespace Team_Timer_Office
 		public void Upgrade()
 		{
 			int maxGrade = 0;
-			DataTable t = SelectAll();
-			foreach(DataRow row in t.Rows)
+			DataTable table = SelectAll();
+			foreach(DataRow row in table.Rows)
 			{
 				if (row["Grade"].ToString() != "")
 				{

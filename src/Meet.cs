@@ -35,11 +35,11 @@ namespace Team_Timer_Office
 		/// </summary>
 		public override DataRow[] Select(params string[] key)
 		{
-			string BinarySearchString;
-			BinarySearchString = "Meet = " + key[0];
+			string filter;
+			filter = "Meet = " + key[0];
 			if (key.Length > 1)
-				BinarySearchString +=" and Event = " + key[1];
-			return Table.Select(BinarySearchString, "Event");
+				filter +=" and Event = " + key[1];
+			return Table.Select(filter, "Event");
 		}
 		/// <summary>
 		/// Cached rows are cleared first because Fill adds to the rows already in the table, so
@@ -254,16 +254,15 @@ namespace Team_Timer_Office
 		}
 		/// <summary>
 		/// Deletes and saves one cached row at a time until the table is empty. OleDb matches
-		/// parameters by position, so the source columns Meet and then Event fill the where clause
-		/// regardless of the parameter names.
+		/// parameters by position, so the source columns Meet and then Event fill the where clause.
 		/// </summary>
 		public override bool DeleteAll()
 		{
 			try 
 			{
 				this.Adapter.DeleteCommand = new OleDbCommand("delete from "+this.TableName+" where Meet = ? and Event = ?",this.database);
-				this.Adapter.DeleteCommand.Parameters.Add("Event", OleDbType.Integer,0,"Meet");
-				this.Adapter.DeleteCommand.Parameters.Add("Entry", OleDbType.Integer,0,"Event");
+				this.Adapter.DeleteCommand.Parameters.Add("Meet", OleDbType.Integer,0,"Meet");
+				this.Adapter.DeleteCommand.Parameters.Add("Event", OleDbType.Integer,0,"Event");
 				while (this.DataSet.Tables[this.TableName].Rows.Count > 0)
 				{
 					this.Table.Rows[0].Delete();

@@ -387,10 +387,10 @@ namespace Team_Timer_Office
 				Set.Adapter.RowUpdated += new OleDbRowUpdatedEventHandler(Adapter_RowUpdated);
 				if (ID != null)
 				{
-					DataRow[] s = Set.Select(ID);
-					if (s.Length == 1)
+					DataRow[] rows = Set.Select(ID);
+					if (rows.Length == 1)
 					{
-						row = s[0];
+						row = rows[0];
 					}
 					else
 					{
@@ -426,13 +426,13 @@ namespace Team_Timer_Office
 				LoadAllEvents();
 				buttonApply.Text = "Update";
 			}
-			catch (OleDbException o)
+			catch (OleDbException ex)
 			{
-				MessageBox.Show(o.Message, "Team Timer Office");
+				MessageBox.Show(ex.Message, "Team Timer Office");
 			}
-			catch (Exception e)
+			catch (Exception ex)
 			{
-				MessageBox.Show(e.Message, "Team Timer Office");
+				MessageBox.Show(ex.Message, "Team Timer Office");
 			}
 			finally
 			{
@@ -559,10 +559,10 @@ namespace Team_Timer_Office
 			{
 				listViewAllEvents.Items.Remove(item);
 				index = listViewAddedEvents.Items.Add(item).Index;
-				DataRow[] e = meetEventSet.Select(new string[] {ID, item.Tag.ToString()});
-				if (e.Length > 0)
+				DataRow[] rows = meetEventSet.Select(new string[] {ID, item.Tag.ToString()});
+				if (rows.Length > 0)
 				{
-					foreach (DataRow row in e)
+					foreach (DataRow row in rows)
 					{
 						row["Meet"] = ID;
 						row["Event"] = item.Tag.ToString();
@@ -634,8 +634,8 @@ namespace Team_Timer_Office
 
 		private void buttonNewEvent_Click(object sender, System.EventArgs e)
 		{
-			Form EventForm = eventSet.Form(new ArrayList(), SeasonViewForm);
-			EventForm.ShowDialog();
+			Form form = eventSet.Form(new ArrayList(), SeasonViewForm);
+			form.ShowDialog();
 			LoadAllEvents();
 			if (SeasonViewForm != null)
 			{
@@ -715,13 +715,13 @@ namespace Team_Timer_Office
 		/// <param name="items">ListView items to be displayed</param>
 		private void ShowEvents(ListView.SelectedListViewItemCollection items)
 		{
-			foreach (ListViewItem row in items)
+			foreach (ListViewItem item in items)
 			{
 				ArrayList keys = new ArrayList();
-				keys.Add(row.Tag.ToString());
-				Form EventForm = eventSet.Form(keys, SeasonViewForm);
-				EventForm.MdiParent = MdiParent;
-				EventForm.Show();
+				keys.Add(item.Tag.ToString());
+				Form form = eventSet.Form(keys, SeasonViewForm);
+				form.MdiParent = MdiParent;
+				form.Show();
 			}
 		}
 
@@ -741,9 +741,9 @@ namespace Team_Timer_Office
 		{
 			dragTip = "";
 			ListView.SelectedListViewItemCollection indices = listViewAllEvents.SelectedItems;
-			foreach (ListViewItem i in indices)
+			foreach (ListViewItem item in indices)
 			{
-				dragTip += i.Text.ToString() + "\n"; 
+				dragTip += item.Text.ToString() + "\n"; 
 			}
 			DataObject dragData = new DataObject("System.Windows.Forms.ListView.SelectedListViewItemCollection", indices);
 
@@ -794,9 +794,9 @@ namespace Team_Timer_Office
 		{
 			dragTip = "";
 			ListView.SelectedListViewItemCollection indices = listViewAddedEvents.SelectedItems;
-			foreach (ListViewItem i in indices)
+			foreach (ListViewItem item in indices)
 			{
-				dragTip += i.Text.ToString() + "\n"; 
+				dragTip += item.Text.ToString() + "\n"; 
 			}
 			DataObject dragData = new DataObject("System.Windows.Forms.ListView.SelectedListViewItemCollection", indices);
 

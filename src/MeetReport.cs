@@ -393,18 +393,18 @@ namespace Team_Timer_Office
 			//meetDataSet created in Constructor.
 			//Fill the Result table in meetDataSet
 			string queryString = "SELECT * FROM PTT_MEET_RESULT WHERE Meet = ?";
-			OleDbCommand conn = new OleDbCommand(queryString,PTTConnection);
-			conn.Parameters.Add("Meet", OleDbType.VarChar).Value = meetName;
-			adapter.SelectCommand = conn;
+			OleDbCommand command = new OleDbCommand(queryString,PTTConnection);
+			command.Parameters.Add("Meet", OleDbType.VarChar).Value = meetName;
+			adapter.SelectCommand = command;
 		 
 			adapter.Fill(meetDataSet,"Results");
 			viewAll= new DataView( meetDataSet.Tables["Results"]);
       
 			//Fill Meet Table From Information in PTT_MEET_RESULT table for this Event
 			queryString = "SELECT DISTINCT Meet,Location,Date from PTT_MEET_RESULT where Meet=?";
-			conn = new OleDbCommand(queryString,PTTConnection);
-			conn.Parameters.Add("Meet", OleDbType.VarChar).Value = meetName;
-			adapter.SelectCommand = conn;
+			command = new OleDbCommand(queryString,PTTConnection);
+			command.Parameters.Add("Meet", OleDbType.VarChar).Value = meetName;
+			adapter.SelectCommand = command;
 			adapter.Fill(meetDataSet,"Meet");
         
 			//Sets meet,location name and date its on top
@@ -416,8 +416,8 @@ namespace Team_Timer_Office
 			this.Text = labelMeet.Text;
 			//Fill the Event Table From Information in PTT_MEET_RESULT table for this Event
 			queryString="select distinct Event, Laps from PTT_MEET_RESULT where Meet= ?";
-			conn.CommandText = queryString;
-			adapter.SelectCommand = conn;
+			command.CommandText = queryString;
+			adapter.SelectCommand = command;
 			adapter.Fill(meetDataSet,"Events");
 
 			for (int i=0;i<meetDataSet.Tables["Events"].Rows.Count ; i++)
@@ -435,11 +435,11 @@ namespace Team_Timer_Office
 				queryString+=" and Event = ?";
 				queryString+=" order by FinalTime asc";
 
-				conn.CommandText = queryString;
-				conn.Parameters.Clear();
-				conn.Parameters.Add("Meet", OleDbType.VarChar).Value = meetName;
-				conn.Parameters.Add("Event", OleDbType.VarChar).Value = eventName;
-				adapter.SelectCommand = conn;
+				command.CommandText = queryString;
+				command.Parameters.Clear();
+				command.Parameters.Add("Meet", OleDbType.VarChar).Value = meetName;
+				command.Parameters.Add("Event", OleDbType.VarChar).Value = eventName;
+				adapter.SelectCommand = command;
 				adapter.Fill(meetDataSet,eventName);
 
 				if (eventTables.Count == i)
@@ -553,8 +553,8 @@ namespace Team_Timer_Office
 				update.Parameters.Add("FinalTime",OleDbType.VarChar,40,"FinalTime");
 				for (int i=1; i<= lapNumber;i++)
 				{
-					string i2="Lap"+i;
-					update.Parameters.Add(i2,OleDbType.VarChar,40,i2);
+					string lap="Lap"+i;
+					update.Parameters.Add(lap,OleDbType.VarChar,40,lap);
 				}
 				update.Parameters.Add("WhereMeet", OleDbType.VarChar).Value = meetName;
 				update.Parameters.Add("WhereEvent", OleDbType.VarChar).Value = table.Table.TableName;
@@ -583,8 +583,8 @@ namespace Team_Timer_Office
 						rowsource["FinalTime"] =rowView["FinalTime"];
 						for (int i=1; i<=lapNumber;i++)
 						{
-							string tempLap="Lap"+i;
-							rowsource[tempLap] =rowView[tempLap];
+							string lap="Lap"+i;
+							rowsource[lap] =rowView[lap];
 						}
 						rowsource.EndEdit();
 						adapter.Update(meetDataSet,"Results");
@@ -629,17 +629,17 @@ namespace Team_Timer_Office
 					return;
 				viewAll.Delete(deletedRow);
 				//delete from datasource
-				OleDbCommand sqlDeleteSmallGameDetail=new OleDbCommand ("DELETE * FROM PTT_MEET_RESULT" +
+				OleDbCommand deleteCommand=new OleDbCommand ("DELETE * FROM PTT_MEET_RESULT" +
 					" WHERE Meet = ?"+
 					" AND Event = ?"+
 					"AND FirstName = ?"+
 					" AND LastName = ?"
 					,PTTConnection);
-				sqlDeleteSmallGameDetail.Parameters.Add("Meet", OleDbType.VarChar,40,"Meet");
-				sqlDeleteSmallGameDetail.Parameters.Add("Event",OleDbType.VarChar,40,"Event");
-				sqlDeleteSmallGameDetail.Parameters.Add("FirstName", OleDbType.VarChar,40,"FirstName");
-				sqlDeleteSmallGameDetail.Parameters.Add("LastName", OleDbType.VarChar,40,"LastName");
-				adapter.DeleteCommand=sqlDeleteSmallGameDetail;
+				deleteCommand.Parameters.Add("Meet", OleDbType.VarChar,40,"Meet");
+				deleteCommand.Parameters.Add("Event",OleDbType.VarChar,40,"Event");
+				deleteCommand.Parameters.Add("FirstName", OleDbType.VarChar,40,"FirstName");
+				deleteCommand.Parameters.Add("LastName", OleDbType.VarChar,40,"LastName");
+				adapter.DeleteCommand=deleteCommand;
 				adapter.Update(meetDataSet,"Results");
 				meetDataSet.AcceptChanges();
 				currentGrid.Refresh();
@@ -669,10 +669,10 @@ namespace Team_Timer_Office
 		{
 			HtmlFile htmlFile = new HtmlFile();
 			
-			string s2 = System.Environment.GetFolderPath(Environment.SpecialFolder.Personal);
-			s2 += "\\PTT\\";
-			s2 = @s2+ meetName +" "+ labelLocation.Text +".html";
-			htmlFile.CreateHtmlFile(@s2, meetName);
+			string path = System.Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+			path += "\\PTT\\";
+			path = path+ meetName +" "+ labelLocation.Text +".html";
+			htmlFile.CreateHtmlFile(path, meetName);
 
 			HtmlTable headerTable = new HtmlTable("");
 			{
@@ -723,21 +723,21 @@ namespace Team_Timer_Office
 		{
 			try
 			{
-				string s2 = System.Environment.GetFolderPath(Environment.SpecialFolder.Personal);
-				s2 += "\\PTT\\";
-				s2 = @s2 + meetName+ " " + labelLocation.Text;
-				s2 += ".xls";
-				if (System.IO.File.Exists(s2) == true)
+				string path = System.Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+				path += "\\PTT\\";
+				path = path + meetName+ " " + labelLocation.Text;
+				path += ".xls";
+				if (System.IO.File.Exists(path) == true)
 				{
-					System.IO.File.Delete(@s2);
+					System.IO.File.Delete(path);
 				}
-				System.IO.FileStream myFile = System.IO.File.Open(@s2,System.IO.FileMode.CreateNew);
+				System.IO.FileStream myFile = System.IO.File.Open(path,System.IO.FileMode.CreateNew);
 				myFile.Close();
 				Export export = new Export("Win");
       
 				foreach ( System.Windows.Forms.DataGrid grid in eventTables)
 				{
-					export.ExportDetails(((DataView)grid.DataSource).Table, Export.ExportFormat.Excel, @s2);
+					export.ExportDetails(((DataView)grid.DataSource).Table, Export.ExportFormat.Excel, path);
 				}
 			}
 			catch (Exception ex)
@@ -750,21 +750,21 @@ namespace Team_Timer_Office
 		{
 			try
 			{
-				string s2 = System.Environment.GetFolderPath(Environment.SpecialFolder.Personal);
-				s2 += "\\PTT\\";
-				s2 = @s2 + meetName+ " " + labelLocation.Text;
-				s2 += ".csv";
-				if (System.IO.File.Exists(s2) == true)
+				string path = System.Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+				path += "\\PTT\\";
+				path = path + meetName+ " " + labelLocation.Text;
+				path += ".csv";
+				if (System.IO.File.Exists(path) == true)
 				{
-					System.IO.File.Delete(@s2);
+					System.IO.File.Delete(path);
 				}
-				System.IO.FileStream myFile = System.IO.File.Open(@s2,System.IO.FileMode.CreateNew);
+				System.IO.FileStream myFile = System.IO.File.Open(path,System.IO.FileMode.CreateNew);
 				myFile.Close();
 				Export export = new Export("Win");
       
 				foreach ( System.Windows.Forms.DataGrid grid in eventTables)
 				{
-					export.ExportDetails(((DataView)grid.DataSource).Table, Export.ExportFormat.CSV, @s2);
+					export.ExportDetails(((DataView)grid.DataSource).Table, Export.ExportFormat.CSV, path);
 				}
 			}
 			catch (Exception ex)

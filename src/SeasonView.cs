@@ -72,7 +72,7 @@ namespace Team_Timer_Office
 		private System.Windows.Forms.MenuItem menuItemViewEntrantTable;
 		private System.Windows.Forms.MenuItem menuItem7;
 		private System.Windows.Forms.MenuItem menuItemViewTable;
-		private string copy;
+		private string dragTip;
 
 		public delegate void OnFileNameChanged(string file);
 		public event OnFileNameChanged FileNameChanged;
@@ -1063,14 +1063,14 @@ namespace Team_Timer_Office
 				if (target != null && !target.IsExpanded)
 				{
 					TreeNode source = (TreeNode)e.Data.GetData("System.Windows.Forms.TreeNode");
-					Key scrKey = (Key)source.Tag;
-					Key tgtKey = (Key)target.Tag;
+					Key sourceKey = (Key)source.Tag;
+					Key targetKey = (Key)target.Tag;
 					// The season and the class and grade lines under an entrant have no key.
-					bool keyed = scrKey != null && tgtKey != null;
+					bool keyed = sourceKey != null && targetKey != null;
 
-					if (keyed && scrKey.type.ToString() == "Team_Timer_Office.EventSet" && tgtKey.type.ToString() == "Team_Timer_Office.MeetSet")
+					if (keyed && sourceKey.type.ToString() == "Team_Timer_Office.EventSet" && targetKey.type.ToString() == "Team_Timer_Office.MeetSet")
 						target.Expand();
-					else if (keyed && scrKey.type.ToString() == "Team_Timer_Office.EntrantSet" && tgtKey.type.ToString() == "Team_Timer_Office.EventSet")
+					else if (keyed && sourceKey.type.ToString() == "Team_Timer_Office.EntrantSet" && targetKey.type.ToString() == "Team_Timer_Office.EventSet")
 						target.Expand(); 
 				}
 
@@ -1101,49 +1101,49 @@ namespace Team_Timer_Office
 					Cursor = Cursors.WaitCursor;
 
 					TreeNode source = (TreeNode)e.Data.GetData("System.Windows.Forms.TreeNode");
-					Key scrKey = (Key)source.Tag;
-					Key tgtKey = (Key)target.Tag;
+					Key sourceKey = (Key)source.Tag;
+					Key targetKey = (Key)target.Tag;
 					// Only two items link: the season, the class and grade lines under an entrant
 					// and the headings have no row.
-					bool linked = scrKey != null && tgtKey != null && scrKey.keys.Count > 0 && tgtKey.keys.Count > 0;
+					bool linked = sourceKey != null && targetKey != null && sourceKey.keys.Count > 0 && targetKey.keys.Count > 0;
 					
-					if (linked && scrKey.type.ToString() == "Team_Timer_Office.EventSet" && tgtKey.type.ToString() == "Team_Timer_Office.MeetSet")
+					if (linked && sourceKey.type.ToString() == "Team_Timer_Office.EventSet" && targetKey.type.ToString() == "Team_Timer_Office.MeetSet")
 					{
-						DataRow[] meet = meetSet.Select(tgtKey.keys[0].ToString());
-						DataRow[] evnt = eventSet.Select(scrKey.keys[0].ToString());
+						DataRow[] meet = meetSet.Select(targetKey.keys[0].ToString());
+						DataRow[] evnt = eventSet.Select(sourceKey.keys[0].ToString());
 						if (meet.Length > 0 && evnt.Length > 0)
 						{
 
 							MeetEventSet meetEvent = new MeetEventSet(PTTConnection);
 							meetEvent.SelectAll();
-							DataRow[] rowsSelect = meetEvent.Select(tgtKey.keys[0].ToString(), scrKey.keys[0].ToString());
+							DataRow[] rowsSelect = meetEvent.Select(targetKey.keys[0].ToString(), sourceKey.keys[0].ToString());
 
 							if (rowsSelect.Length == 0)
 							{
 								DataRow row = meetEvent.Table.NewRow();
-								row["Meet"] = tgtKey.keys[0];
-								row["Event"] = scrKey.keys[0];
+								row["Meet"] = targetKey.keys[0];
+								row["Event"] = sourceKey.keys[0];
 								meetEvent.Insert(row);
 
 								target.Nodes.Insert(0, (TreeNode)source.Clone());
 							}
 						}
 					}
-					else if (linked && scrKey.type.ToString() == "Team_Timer_Office.EntrantSet" && tgtKey.type.ToString() == "Team_Timer_Office.EventSet")
+					else if (linked && sourceKey.type.ToString() == "Team_Timer_Office.EntrantSet" && targetKey.type.ToString() == "Team_Timer_Office.EventSet")
 					{
-						DataRow[] evnt = eventSet.Select(tgtKey.keys[0].ToString());
-						DataRow[] entry = entrantSet.Select(scrKey.keys[0].ToString());
+						DataRow[] evnt = eventSet.Select(targetKey.keys[0].ToString());
+						DataRow[] entry = entrantSet.Select(sourceKey.keys[0].ToString());
 						if (evnt.Length > 0 && entry.Length > 0)
 						{
 							EventEntrantSet eventEntrant = new EventEntrantSet(PTTConnection);
 							eventEntrant.SelectAll();
-							DataRow[] rowsSelect = eventEntrant.Select(tgtKey.keys[0].ToString(), scrKey.keys[0].ToString());
+							DataRow[] rowsSelect = eventEntrant.Select(targetKey.keys[0].ToString(), sourceKey.keys[0].ToString());
 
 							if (rowsSelect.Length == 0)
 							{
 								DataRow row = eventEntrant.Table.NewRow();
-								row["Event"] = tgtKey.keys[0];
-								row["Entry"] = scrKey.keys[0];
+								row["Event"] = targetKey.keys[0];
+								row["Entry"] = sourceKey.keys[0];
 								eventEntrant.Insert(row);
 
 								target.Nodes.Insert(0, (TreeNode)source.Clone());
@@ -1168,13 +1168,13 @@ namespace Team_Timer_Office
 		private void SeasonTree_ItemDrag(object sender, System.Windows.Forms.ItemDragEventArgs e)
 		{
 			DataObject data = new DataObject("System.Windows.Forms.TreeNode", e.Item);
-			copy = (e.Item as TreeNode).Text;
+			dragTip = (e.Item as TreeNode).Text;
 			SeasonTree.DoDragDrop(data, DragDropEffects.Scroll | DragDropEffects.Copy); 
 		}
 
 		private void SeasonTree_GiveFeedback(object sender, System.Windows.Forms.GiveFeedbackEventArgs e)
 		{
-			toolTip1.SetToolTip(SeasonTree, copy);
+			toolTip1.SetToolTip(SeasonTree, dragTip);
 		}
 
 		private void SeasonView_Closing(object sender, System.ComponentModel.CancelEventArgs e)

@@ -102,12 +102,12 @@ namespace OpenNETCF.Desktop.Communication
 		/// </summary>
 		public new void RemoveAt(int Index)
 		{
-			string t2r = (string) List[Index];
+			string appPath = (string) List[Index];
 			RegistryKey myReg = Registry.LocalMachine.OpenSubKey(m_key, true);
 			string [] Names = myReg.GetValueNames();
 			for (int i = 0; i < Names.Length; i++)
 			{
-				if (string.Compare((string) myReg.GetValue(Names[i]), t2r, true) == 0)
+				if (string.Compare((string) myReg.GetValue(Names[i]), appPath, true) == 0)
 				{
 					myReg.DeleteValue(Names[i], false);
 					break;
