@@ -100,7 +100,7 @@ namespace Team_Timer_Office
 					if( fs != null )
 						return false;
 				}
-				catch(Exception e){}
+				catch(Exception){}
 				return true;
 			}
 

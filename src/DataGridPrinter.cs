@@ -39,7 +39,6 @@ namespace Team_Timer_Office
 		private int pageNumber = 0;
 		private int totalRows = 0;
 		System.Drawing.SolidBrush myDrawBrush = new System.Drawing.SolidBrush(System.Drawing.Color.Black);
-		private bool UseTable = false;
 
 		#region Constructors
 		/// Default constructor
@@ -129,7 +128,6 @@ namespace Team_Timer_Office
 		private void document_PrintPage(object sender, System.Drawing.Printing.PrintPageEventArgs e)
 		{
 			int lines =0;
-			Size size = new Size(0,0);
 			
 
 			int x = e.MarginBounds.Left;
@@ -149,7 +147,6 @@ namespace Team_Timer_Office
 				// margin, and a row only where it fits.
 				lines = e.MarginBounds.Height/lineheight ;
 		
-				size.Height = lineheight;				
 
 				pageNumber++;
 				StringFormat format = new StringFormat(StringFormatFlags.NoClip);
@@ -162,7 +159,7 @@ namespace Team_Timer_Office
 				int pageLines = PrintTitle("Page " + pageNumber.ToString(), font , x, y, format, e);
 
 				y+= pageLines * lineheight;
-				linesSoFar += pageLines;;
+				linesSoFar += pageLines;
 
 				lineheight = (int)headerFont.GetHeight(e.Graphics);
 				format.Alignment = StringAlignment.Center;
@@ -198,7 +195,7 @@ namespace Team_Timer_Office
 						int cols = workingTable.Columns.Count;
 						if (workingGrid.TableStyles.Count > 0)
 						{
-							cols = workingGrid.TableStyles[0].GridColumnStyles.Count;;
+							cols = workingGrid.TableStyles[0].GridColumnStyles.Count;
 						}
 
 						for (int Col=0; Col<cols; Col++)
@@ -239,7 +236,7 @@ namespace Team_Timer_Office
 						int cols = workingTable.Columns.Count;
 						if (workingGrid.TableStyles.Count > 0)
 						{
-							cols = workingGrid.TableStyles[0].GridColumnStyles.Count;;
+							cols = workingGrid.TableStyles[0].GridColumnStyles.Count;
 						}
 
 						for (int Col=0; Col<cols; Col++)
@@ -291,15 +288,8 @@ namespace Team_Timer_Office
 		/// </summary>
 		private int PrintTitle(string title, Font fnt, int aXPos, int aYPos, StringFormat format,  PrintPageEventArgs e)
 		{
-			Size size = new Size(0,0);
-
-			SizeF titleSize = e.Graphics.MeasureString(title, font);
-			size.Width = e.MarginBounds.Width - 20;
-
-			StringBuilder vsbTitle = new StringBuilder();
-			vsbTitle.Append(title);
-			RectangleF r = new RectangleF(aXPos, aYPos, size.Width, fnt.GetHeight(e.Graphics));
-			e.Graphics.DrawString(vsbTitle.ToString(), fnt, myDrawBrush, r, format);
+			RectangleF r = new RectangleF(aXPos, aYPos, e.MarginBounds.Width - 20, fnt.GetHeight(e.Graphics));
+			e.Graphics.DrawString(title, fnt, myDrawBrush, r, format);
 			return 2;
 		}
 

@@ -357,7 +357,7 @@ namespace Team_Timer_Office
 				textBoxFirstName.Text = entrants[0]["FirstName"].ToString();
 				textBoxSecondName.Text = entrants[0]["LastName"].ToString();
 				textBoxNumber.Text = entrants[0]["EntryId"].ToString();
-				checkBoxNumber.Checked = (bool.Parse(entrants[0]["UseId"].ToString()));
+				checkBoxNumber.Checked = bool.Parse(entrants[0]["UseId"].ToString());
 				textBoxNumber.Enabled = checkBoxNumber.Checked;
 				comboBoxClass.Text = entrants[0]["Class"].ToString();
 				comboBoxGrade.Text = entrants[0]["Grade"].ToString();
@@ -421,7 +421,7 @@ namespace Team_Timer_Office
 			{
 				DataRow row = classSet.Table.NewRow();
 				row.BeginEdit();
-				row["Class"] = comboBoxClass.Text.ToString();
+				row["Class"] = comboBoxClass.Text;
 				row.EndEdit();
 				classSet.Insert(row);
 			}
@@ -436,7 +436,7 @@ namespace Team_Timer_Office
 			{
 				DataRow row = gradeSet.Table.NewRow();
 				row.BeginEdit();
-				row["Grade"] = comboBoxGrade.Text.ToString();
+				row["Grade"] = comboBoxGrade.Text;
 				row.EndEdit();
 				gradeSet.Insert(row);
 			}
@@ -448,8 +448,8 @@ namespace Team_Timer_Office
 			bool adding = false;
 			DataRow entryRow = null;
 
-			FirstName = textBoxFirstName.Text.ToString();
-			LastName = textBoxSecondName.Text.ToString();
+			FirstName = textBoxFirstName.Text;
+			LastName = textBoxSecondName.Text;
 			this.Text = FirstName + " " + LastName;
 
 			try
@@ -476,11 +476,11 @@ namespace Team_Timer_Office
 				if(entryRow != null)
 				{
 					entryRow.BeginEdit();
-					entryRow["FirstName"] = textBoxFirstName.Text.ToString();
-					entryRow["LastName"] = textBoxSecondName.Text.ToString();
-					entryRow["Grade"] = comboBoxGrade.Text.ToString();
-					entryRow["Class"] = comboBoxClass.Text.ToString();
-					entryRow["EntryId"] = textBoxNumber.Text.ToString();
+					entryRow["FirstName"] = textBoxFirstName.Text;
+					entryRow["LastName"] = textBoxSecondName.Text;
+					entryRow["Grade"] = comboBoxGrade.Text;
+					entryRow["Class"] = comboBoxClass.Text;
+					entryRow["EntryId"] = textBoxNumber.Text;
 					entryRow["UseId"] = checkBoxNumber.Checked;
 					entryRow.EndEdit();
 
@@ -612,7 +612,6 @@ namespace Team_Timer_Office
 
         private void EntrantForm_Activated(object sender, EventArgs e)
         {
-            ;
         }
 
 	}

@@ -434,7 +434,7 @@ namespace Team_Timer_Office
 
 				adapter.SelectCommand = command;
 				adapter.Fill(entrantDataSet, "Entrant");
-				if (((System.Data.InternalDataCollectionBase)(entrantDataSet.Tables["Entrant"].Rows)).Count > 0)
+				if (entrantDataSet.Tables["Entrant"].Rows.Count > 0)
 				{
 					labelMeet.Text = entrantDataSet.Tables["Entrant"].Rows[0]["FirstName"].ToString();
 					labelLocation.Text = entrantDataSet.Tables["Entrant"].Rows[0]["LastName"].ToString();
@@ -446,7 +446,7 @@ namespace Team_Timer_Office
 
 					adapter.SelectCommand = command;
 					adapter.Fill(entrantDataSet, "Events");
-					for(int i = 0; i < ((System.Data.InternalDataCollectionBase)(entrantDataSet.Tables["Events"].Rows)).Count; i++)
+					for(int i = 0; i < entrantDataSet.Tables["Events"].Rows.Count; i++)
 					{
 						string eventCaption = entrantDataSet.Tables["Events"].Rows[i]["Event"].ToString();
 						commandString = "select distinct Meet,Location,Date, Laps,FinalTime from PTT_MEET_RESULT where Event = ? and FirstName = ? and LastName = ?";
@@ -709,7 +709,7 @@ namespace Team_Timer_Office
 				eventHtmlTable.m_iRow = eventData.Rows.Count + eventHtmlTable.m_iFixedRow;
 				eventHtmlTable.m_iWidth = 100;
 
-				foreach(DataColumn dc in (System.Data.InternalDataCollectionBase)(eventData.Columns))
+				foreach(DataColumn dc in eventData.Columns)
 				{
 					eventHtmlTable.m_sHeaderArray.Add(dc.Caption);
 				}

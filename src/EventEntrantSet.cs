@@ -17,7 +17,7 @@ namespace Team_Timer_Office
 		{
 			if (dataset.Tables[TableName] != null)
 			{
-				string filter = "Event = " + key + "";
+				string filter = "Event = " + key;
 				return dataset.Tables[TableName].Select(filter);
 			}
 			return null;

@@ -28,7 +28,7 @@ namespace Team_Timer_Office
 		private TeamTimerSet entrantSet;
 		private TeamTimerSet classSet;
 		private EventEntrantSet eventEntrantSet;
-		private System.String ID=null;
+		private string ID=null;
 		private System.Drawing.Font font = new Font("Tahoma", 10f, FontStyle.Regular);
 		private System.Windows.Forms.FontDialog fontDialog;
 		private System.Windows.Forms.Button buttonFont;
@@ -607,7 +607,7 @@ namespace Team_Timer_Office
 			{
 				DataRow row = classSet.Table.NewRow();
 				row.BeginEdit();
-				row["Class"] = comboBoxClass.Text.ToString();
+				row["Class"] = comboBoxClass.Text;
 				row.EndEdit();
 				classSet.Insert(row);
 			}
@@ -644,10 +644,10 @@ namespace Team_Timer_Office
 				{
 					row.BeginEdit();
 					row["Meet"] = 0;
-					row["Name"] = textBoxName.Text.ToString();
+					row["Name"] = textBoxName.Text;
 					row["Length"] = numericUpDownLength.Value;
 					row["Laps"] = numericUpDownLaps.Value;
-					row["Class"] = comboBoxClass.Text.ToString();
+					row["Class"] = comboBoxClass.Text;
 					row["SubSecond"] = checkBoxSubSecond.Checked;
 					row["Lockout"] = numericUpDownLockout.Value;
 					row["Font"] = font.FontFamily.Name;
@@ -831,7 +831,6 @@ namespace Team_Timer_Office
 		{
 			Cursor = Cursors.WaitCursor;
 
-			new EntrantSet(Set.Connection);
 			entrantSet.SelectAll();
 
 			PocketTeamTimer ppc = new PocketTeamTimer();
@@ -870,7 +869,7 @@ namespace Team_Timer_Office
 			ListView.SelectedListViewItemCollection items = listViewAllEntrants.SelectedItems;
 			foreach (ListViewItem item in items)
 			{
-				dragTip = dragTip + item.Text.ToString() + "\n";
+				dragTip = dragTip + item.Text + "\n";
 			}
 			DataObject data=new DataObject("System.Windows.Forms.ListView.SelectedListViewItemCollection", items);
 			listViewAllEntrants.DoDragDrop(data, DragDropEffects.Move);
@@ -911,7 +910,7 @@ namespace Team_Timer_Office
 			ListView.SelectedListViewItemCollection items = listViewAddedEntrants.SelectedItems;
 			foreach (ListViewItem item in items)
 			{
-				dragTip = dragTip + item.Text.ToString() + "\n";
+				dragTip = dragTip + item.Text + "\n";
 			}
 			DataObject data=new DataObject("System.Windows.Forms.ListView.SelectedListViewItemCollection", items);
 			listViewAddedEntrants.DoDragDrop(data, DragDropEffects.Move);		
@@ -1039,7 +1038,6 @@ namespace Team_Timer_Office
 			Cursor = Cursors.WaitCursor;
 			if(openFileDialog.ShowDialog() == DialogResult.OK)
 			{
-				new EntrantSet(Set.Connection);
 				entrantSet.SelectAll();
 
 				TeamManager tm = new TeamManager();

@@ -406,8 +406,8 @@ namespace Team_Timer_Office
 				if (row != null)
 				{
 					row.BeginEdit();
-					row["Name"] = textBoxName.Text.ToString();
-					row["Location"] = textBoxLocation.Text.ToString();
+					row["Name"] = textBoxName.Text;
+					row["Location"] = textBoxLocation.Text;
 					if (Set.Table.Columns.Contains("MeetDate"))
 					{
 						row["MeetDate"] = dateTimePicker.Value.ToShortDateString(); 
@@ -743,7 +743,7 @@ namespace Team_Timer_Office
 			ListView.SelectedListViewItemCollection indices = listViewAllEvents.SelectedItems;
 			foreach (ListViewItem item in indices)
 			{
-				dragTip += item.Text.ToString() + "\n"; 
+				dragTip += item.Text + "\n"; 
 			}
 			DataObject dragData = new DataObject("System.Windows.Forms.ListView.SelectedListViewItemCollection", indices);
 
@@ -796,7 +796,7 @@ namespace Team_Timer_Office
 			ListView.SelectedListViewItemCollection indices = listViewAddedEvents.SelectedItems;
 			foreach (ListViewItem item in indices)
 			{
-				dragTip += item.Text.ToString() + "\n"; 
+				dragTip += item.Text + "\n"; 
 			}
 			DataObject dragData = new DataObject("System.Windows.Forms.ListView.SelectedListViewItemCollection", indices);
 

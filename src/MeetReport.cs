@@ -354,7 +354,7 @@ namespace Team_Timer_Office
 			newDataGrid.Dock = this.eventTable.Dock;
 			newDataGrid.FlatMode = this.eventTable.FlatMode;
 			newDataGrid.Font = this.eventTable.Font;
-			newDataGrid.Font =new Font("Tahoma", (float)8); 
+			newDataGrid.Font =new Font("Tahoma", 8F); 
 
 			newDataGrid.ForeColor = this.eventTable.ForeColor;
 			newDataGrid.GridLineColor = this.eventTable.GridLineColor;

@@ -296,7 +296,7 @@ namespace Team_Timer_Office {
 
 							// With ft1 "33.10" and ft2 "32.50" the result is "33.10  (00.60)", and with
 							// ft2 "33.70" it is "33.10  (-00.60)", the sign inside the brackets.
-							string result = ft1+" "+((float)(f1-f2)).ToString(" (00.00); (-00.00)");
+							string result = ft1+" "+(f1-f2).ToString(" (00.00); (-00.00)");
 
 							// The update matches entrant, event and meet, so every such row for
 							// that meet gets the same text.
@@ -342,7 +342,7 @@ namespace Team_Timer_Office {
 
 		private void SeasonReview_Load(object sender, System.EventArgs e)
 		{
-			string connectionstring = "Provider=\"Microsoft.Jet.OLEDB.4.0\";Data Source="+file+"";
+			string connectionstring = "Provider=\"Microsoft.Jet.OLEDB.4.0\";Data Source="+file;
 	
 			PTTConnection = new OleDbConnection(connectionstring);
 

@@ -550,9 +550,6 @@ namespace Team_Timer_Office
 
 				meet.ImageIndex = 0;
 
-				ArrayList keys = new ArrayList();
-				keys.Add(r["Name"].ToString());
-
 				meet.Tag = new Key(typeof(MeetSet), meetSet.Key(r));
 				(meet.Tag as Key).menu = contextMenuItem;
 
@@ -608,11 +605,11 @@ namespace Team_Timer_Office
 
 				if (r["Class"].ToString() != "")
 				{
-					TreeNode child = New(r["Class"].ToString() + " Class", entrant);
+					New(r["Class"].ToString() + " Class", entrant);
 				}
 				if (r["Grade"].ToString() != "")
 				{
-					TreeNode child = New("Grade " + r["Grade"].ToString(), entrant);
+					New("Grade " + r["Grade"].ToString(), entrant);
 				}
 
 				AddEventsFromEntrant(r["ID"].ToString(), entrant);
@@ -702,7 +699,7 @@ namespace Team_Timer_Office
 
 			try
 			{
-				string connectionString = "Provider=\"Microsoft.Jet.OLEDB.4.0\";Data Source=" + file + "";
+				string connectionString = "Provider=\"Microsoft.Jet.OLEDB.4.0\";Data Source=" + file;
 
 				PTTConnection = new OleDbConnection(connectionString);
 				PTTConnection.Open();

@@ -22,20 +22,17 @@ namespace OpenNETCF.Desktop.Communication
 		internal AutoStartApps(string RegKey)
 		{
 			m_key = RegKey;
-			string [] Values=null;
 			RegistryKey myReg = null;
 			try 
 			{
 				myReg = Registry.LocalMachine.OpenSubKey(m_key);
-				Values = new string[myReg.ValueCount];
-
 				string [] myNames = myReg.GetValueNames();
-				for (int i = 0; i < Values.Length; i++)
+				for (int i = 0; i < myNames.Length; i++)
 				{
 					List.Add((string) myReg.GetValue(myNames[i]));
 				}
 			}
-			catch(Exception ex)
+			catch(Exception)
 			{}
 			finally
 			{
