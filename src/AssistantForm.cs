@@ -12,7 +12,6 @@ using System.Drawing;
 using System.IO;
 using System.Threading;
 using System.ComponentModel;
-using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 
 namespace Team_Timer_Office
@@ -29,12 +28,6 @@ namespace Team_Timer_Office
 		/// </summary>
 		private static bool active = AssistantForm.UseAssistant;
 		private static AssistantForm assistant = null;
-
-		/// <summary>
-		/// Backing delegate for OnTaskSelected; the add and remove accessors are synchronized so
-		/// subscribers can be changed from more than one thread.
-		/// </summary>
-		private AssistantForm.TaskSelected taskSelectedHandler;
 
 		/// <summary>
 		/// These values are stored in TreeNode.Tag and cast back when nodes are searched or
@@ -57,13 +50,7 @@ namespace Team_Timer_Office
 
 		public delegate void TaskSelected(TreeNode node, OfficeTasks task );
 
-		public event TaskSelected OnTaskSelected
-		{
-			[MethodImpl(MethodImplOptions.Synchronized)]
-			add { taskSelectedHandler += value; }
-			[MethodImpl(MethodImplOptions.Synchronized)]
-			remove { taskSelectedHandler -= value; }
-		}
+		public event TaskSelected OnTaskSelected;
 
 		/// <summary>
 		/// Required designer variable.
@@ -483,9 +470,9 @@ namespace Team_Timer_Office
 				treeAssistant.SelectedNode.ExpandAll();
 
 
-				if( !treeAssistant.SelectedNode.Checked && taskSelectedHandler != null )
+				if( !treeAssistant.SelectedNode.Checked && OnTaskSelected != null )
 				{
-					taskSelectedHandler( treeAssistant.SelectedNode, (OfficeTasks)treeAssistant.SelectedNode.Tag );
+					OnTaskSelected( treeAssistant.SelectedNode, (OfficeTasks)treeAssistant.SelectedNode.Tag );
 				}
 			}
 		}

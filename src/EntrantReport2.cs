@@ -59,19 +59,7 @@ namespace Team_Timer_Office
 		}
 
 		public delegate void OnUpdate();
-		private OnUpdate o;
-
-		public event OnUpdate DataSetChanged
-		{
-			add
-			{
-				o = (OnUpdate)Delegate.Combine(o, value);
-			}
-			remove
-			{
-				o = (OnUpdate)Delegate.Remove(o,value);
-			}
-		}
+		public event OnUpdate DataSetChanged;
 
 		public EntrantReport2(OleDbConnection connection, ArrayList keys)
 		{
@@ -600,8 +588,8 @@ namespace Team_Timer_Office
 						Dirty = true;
 
 						//notify entrantForm that data has changed
-						if(o != null)
-							o();
+						if(DataSetChanged != null)
+							DataSetChanged();
 					}
 					catch(OleDbException ex)
 					{
@@ -654,7 +642,7 @@ namespace Team_Timer_Office
 					Dirty = true;
 					
 					//notify entrantForm that data has changed
-					if(o != null)o();
+					if(DataSetChanged != null)DataSetChanged();
 				}
 
 
